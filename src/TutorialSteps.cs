@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public abstract class TutorialSteps : MonoBehaviour
+{
+    public abstract void Init();
+}
