@@ -281,7 +281,7 @@ public class BearManager : Singleton<BearManager>, ManagerBase
 				// check uses the value from before this stroke batch.
 				if (IsFeelAttack())
 				{
-					if (!Singleton<TutorialManager>.Instance.IsFinishedTutorial() && Singleton<TutorialManager>.Instance.currentDoneSteps < Tutorial.CurrentStep.Step03)
+					if (!Singleton<TutorialManager>.Instance.IsFinishedTutorial() && Singleton<TutorialManager>.Instance.currentDoneSteps < TutorialManager.Steps.Done3)
 					{
 						if (TutorialSteps03.fingerPointer != null)
 						{
@@ -516,7 +516,7 @@ public class BearManager : Singleton<BearManager>, ManagerBase
 			// offline decay treats the bear as awake.
 			if(Singleton<BearStateManager>.Instance.CurrentState() == BearState.CurrentBearState.Sleeping || Singleton<BearStateManager>.Instance.CurrentState() == BearState.CurrentBearState.Sleep)
 			{
-				if(Singleton<PlayerStateMangaer>.Instance.CurrentState() == PlayerState.CurrentPlayerState.Idle)
+				if(Singleton<PlayerStateMangaer>.Instance.CurrentState() == PlayerState.CurrentPlayerState.Default)
 				{
 					Singleton<BearStateManager>.Instance.ChangeState(BearState.CurrentBearState.Idle);
 					StartCoroutine(Singleton<GameUIManager>.Instance.UILock(BearManager.sleepTimeSpan));

@@ -101,7 +101,7 @@ public class RewardManager : Singleton<RewardManager>, ManagerBase
             var curerntState = BearStateManager.Instance.CurrentState();
             // Only one reward item is on the floor at a time. isSettleItem stays true until Init
             // clears it after a reward.
-            if (!isSettleItem && curerntState == BearState.CurrentBearState.Normal)
+            if (!isSettleItem && curerntState == BearState.CurrentBearState.Idle)
             {
                 //報酬アイテム：数が少ない場合は補充を優先する
                 if (aikit < minAidKitForReward)

@@ -65,6 +65,7 @@ public class SoundManager : MonoBehaviour
         Circus,
         Breath,
         Max,
+        Null,
     }
 
     public enum Env

@@ -37,7 +37,7 @@ public class TutorialSteps05 : TutorialSteps
         Singleton<GameUIManager>.Instance.UIActive(true, GameUIManager.UIButtons.AidKit);
         // The pointer moves from (-50,-200) to (-50,-150) relative to the right-top anchor, a
         // 50-unit vertical bob.
-        fingerPointer = Singleton<GameUIManager>.Instance.ShowFingerPointer(new Vector2(-50, -200), new Vector2(-50, -150), 0f, 0.5f, UIAnchor.RightTop);
+        fingerPointer = Singleton<GameUIManager>.Instance.ShowFingerPointer(new Vector2(-50, -200), new Vector2(-50, -150), 0f, 0.5f, UIAnchor.RightTop, false);
     }
     #endregion
 }

@@ -63,7 +63,7 @@ public class UIPanelTransitionManager : Singleton<UIPanelTransitionManager>, Man
     // 指定したPanelを呼び出す
     public void LoadPanel( ePanel panel, bool isShow = true)
     {
-        StartCoroutine(FadeOutAndLoadPanel(panel));
+        StartCoroutine(FadeOutAndLoadPanel(panel, isShow));
     }
 
     public void UnLoadPanel(ePanel panel)
@@ -90,7 +90,7 @@ public class UIPanelTransitionManager : Singleton<UIPanelTransitionManager>, Man
 
         // The fade-in runs as a separate coroutine and switches the panel while the overlay is
         // still fully black.
-        StartCoroutine(FadeIn(panel));
+        StartCoroutine(FadeIn(panel, isShow));
     }
 
     public IEnumerator FadeIn(ePanel panel, bool isShow = true)

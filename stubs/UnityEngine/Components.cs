@@ -1,0 +1,45 @@
+// Stand-in for the engine's physics components Rigidbody and Collision: a plain physics stand-in
+// with one floor. Each frame (before the scripts' Update) a body that uses gravity and is not
+// kinematic falls under gravity from its transform.position to the floor at y = 0; there it stops
+// and its GameObject gets OnCollisionEnter(Collision) once, until it is lifted off the floor again.
+
+namespace UnityEngine
+{
+    public class Rigidbody : Component, IEngineTick
+    {
+        private const float Gravity = 9.81f;
+
+        public bool useGravity = true;
+        public bool isKinematic;
+        private float fallSpeed;
+        private bool onFloor;
+
+        void IEngineTick.Tick(float deltaTime, float unscaledDeltaTime)
+        {
+            Vector3 p = transform.position;
+            if (onFloor && p.y > 0f) onFloor = false;
+            if (onFloor || isKinematic || !useGravity) return;
+
+            fallSpeed += Gravity * deltaTime;
+            p.y -= fallSpeed * deltaTime;
+            if (p.y > 0f)
+            {
+                transform.position = p;
+                return;
+            }
+            p.y = 0f;
+            transform.position = p;
+            fallSpeed = 0f;
+            onFloor = true;
+            gameObject.SendMessage("OnCollisionEnter", new Collision(null), SendMessageOptions.DontRequireReceiver);
+        }
+    }
+
+    /// <summary>What a body hit; the floor is no GameObject here, so gameObject is null for it.</summary>
+    public class Collision
+    {
+        public GameObject gameObject { get; }
+
+        internal Collision(GameObject other) { gameObject = other; }
+    }
+}
