@@ -135,7 +135,7 @@ namespace UnityEngine
             Input.BeginFrame();
 
             foreach (var b in Behaviours())
-                if (!b.started && b.awoken && b.isActiveAndEnabled && !b.destroyed)
+                if (!b.started && b.awoken && b.isActiveAndEnabled && !Doomed(b))
                 {
                     b.started = true;
                     if (Call(b, "Start") is IEnumerator e) StartCoroutine(b, e);
@@ -144,7 +144,7 @@ namespace UnityEngine
                 if (c is IEngineTick tick && !c.destroyed && !(c is Behaviour bh && !bh.enabled) && c is Rigidbody)
                     tick.Tick(Time.deltaTime, Time.unscaledDeltaTime);
             foreach (var b in Behaviours())
-                if (b.started && b.isActiveAndEnabled && !b.destroyed) Call(b, "Update");
+                if (b.started && b.isActiveAndEnabled && !Doomed(b)) Call(b, "Update");
 
             ResumeCoroutines(false);
             foreach (var c in LiveObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components).ToList())
@@ -163,6 +163,10 @@ namespace UnityEngine
             foreach (var o in queue) DestroyNow(o);
             Input.EndFrame();
         }
+
+        /// <summary>Destroyed, or to be destroyed at the end of this frame.</summary>
+        private static bool Doomed(Component c) =>
+            c.destroyed || c.destroyQueued || c.gameObject.destroyQueued || c.gameObject.destroyed;
 
         private static List<MonoBehaviour> Behaviours() =>
             LiveObjects().SelectMany(g => g.components).OfType<MonoBehaviour>().ToList();

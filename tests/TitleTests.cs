@@ -1,0 +1,32 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class TitleTests
+{
+    [Fact]
+    public void FirstLaunchSavesTheStarterDataOnce()
+    {
+        using var play = new Play();
+        play.Run("wait 1");
+        Assert.Equal(new[] { (int)ItemManager.ItemID.Item01 }, SaveDataManager.ItemData.GetOwnToys());
+        Assert.Equal(3, SaveDataManager.PlayerData.GetCurrentAidKit());
+        Assert.Equal(5, SaveDataManager.FoodData.GetOwnFoods().Length);
+        Assert.Contains("[analytics] startGame", play.Output);
+
+        play.Restart();
+        play.Run("wait 1");
+        Assert.Equal(3, SaveDataManager.PlayerData.GetCurrentAidKit());
+        Assert.Single(SaveDataManager.ItemData.GetOwnToys());
+    }
+
+    [Fact]
+    public void StartButtonFadesOutAndLoadsTheRoom()
+    {
+        using var play = new Play();
+        play.Run("wait 2", "click Start", "wait 0.5");
+        Assert.Equal("Title", Engine.CurrentScene);
+        play.Run("wait 2");
+        Assert.Equal("Room", Engine.CurrentScene);
+    }
+}
