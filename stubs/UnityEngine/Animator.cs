@@ -11,6 +11,7 @@ namespace UnityEngine
     {
         public float time;
         public string functionName;
+        public float floatParameter;
     }
 
     public sealed class AnimationClip : Object
@@ -118,7 +119,7 @@ namespace UnityEngine
             var clip = Clip(CurrentState);
             if (clip == null) return;
             foreach (var e in clip.events.Where(e => e.time > from && e.time <= to).ToList())
-                gameObject.SendMessage(e.functionName, null, SendMessageOptions.DontRequireReceiver);
+                gameObject.SendMessage(e.functionName, e.floatParameter, SendMessageOptions.DontRequireReceiver);
         }
     }
 }

@@ -247,7 +247,10 @@ namespace UnityEngine
             var m = Method(mb.GetType(), name);
             if (m == null) return null;
             var ps = m.GetParameters();
-            object[] a = ps.Length == 0 ? null : ps.Select((p, i) => i < args.Length ? args[i] : p.DefaultValue).ToArray();
+            object[] a = ps.Length == 0 ? null : ps.Select((p, i) =>
+                i < args.Length && (args[i] == null || p.ParameterType.IsInstanceOfType(args[i])) ? args[i]
+                : p.HasDefaultValue ? p.DefaultValue
+                : p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null).ToArray();
             try { return m.Invoke(mb, a); }
             catch (TargetInvocationException e)
             {
