@@ -45,6 +45,12 @@ namespace UnityEngine
         /// <summary>Clears every object, scene, prefab and the clock (tests start from here).</summary>
         public static void Reset()
         {
+            foreach (var go in objects)
+            {
+                foreach (var mb in go.components.OfType<MonoBehaviour>().ToList()) Disable(mb); // the old run ends: OnDisable
+                go.destroyed = true;
+                foreach (var c in go.components) c.destroyed = true;
+            }
             objects = new List<GameObject>();
             coroutines = new List<Coroutine>();
             delayedDestroys.Clear();
