@@ -13,6 +13,9 @@ public class TitleTests
         Assert.Equal(3, SaveDataManager.PlayerData.GetCurrentAidKit());
         Assert.Equal(5, SaveDataManager.FoodData.GetOwnFoods().Length);
         Assert.Contains("[analytics] startGame", play.Output);
+        long dayAgo = System.DateTime.Now.AddDays(-1).Ticks;
+        foreach (long used in new[] { SaveDataManager.ItemData.GetLastUseItemTime(0), SaveDataManager.FoodData.GetLastFoodItemTime(4), SaveDataManager.ItemData.GetLastUseItemTime(6) })
+            Assert.InRange(used, dayAgo - System.TimeSpan.TicksPerMinute, dayAgo);
 
         play.Restart();
         play.Run("wait 1");
@@ -24,7 +27,8 @@ public class TitleTests
     public void StartButtonFadesOutAndLoadsTheRoom()
     {
         using var play = new Play();
-        play.Run("wait 2", "click Start", "wait 0.5");
+        Assert.Contains("[sound] Breath", play.Run("wait 2"));
+        play.Run("click Start", "wait 0.5");
         Assert.Equal("Title", Engine.CurrentScene);
         play.Run("wait 2");
         Assert.Equal("Room", Engine.CurrentScene);
