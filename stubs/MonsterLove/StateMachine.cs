@@ -10,7 +10,8 @@ namespace MonsterLove.StateMachine
     public class StateMachine<T> where T : struct, System.Enum
     {
         private readonly MonoBehaviour component;
-        private bool hasState;
+        private bool hasState, changing;
+        private readonly System.Collections.Generic.Queue<T> pending = new System.Collections.Generic.Queue<T>();
 
         /// <summary>The current state (the enum's first value before any ChangeState).</summary>
         public T State { get; private set; }
@@ -23,14 +24,23 @@ namespace MonsterLove.StateMachine
 
         public static StateMachine<T> Initialize(MonoBehaviour component) => new StateMachine<T>(component);
 
-        /// <summary>Runs the current state's Exit, then the new state's Enter.</summary>
+        /// <summary>Runs the current state's Exit, then the new state's Enter. A change asked for
+        /// inside an Exit or Enter follows once the running one is done.</summary>
         public void ChangeState(T newState)
         {
-            if (hasState) Engine.Call(component, State + "_Exit");
-            State = newState;
-            hasState = true;
-            if (Engine.Call(component, newState + "_Enter") is IEnumerator routine)
-                component.StartCoroutine(routine);
+            pending.Enqueue(newState);
+            if (changing) return;
+            changing = true;
+            while (pending.Count > 0)
+            {
+                T next = pending.Dequeue();
+                if (hasState) Engine.Call(component, State + "_Exit");
+                State = next;
+                hasState = true;
+                if (Engine.Call(component, next + "_Enter") is IEnumerator routine)
+                    component.StartCoroutine(routine);
+            }
+            changing = false;
         }
 
         private void Tick(float deltaTime, float unscaledDeltaTime)
