@@ -109,6 +109,8 @@ public static class Prefabs
             bear.playItems[i] = Child(Toys[i], root);
             bear.playItems[i].SetActive(false);
         }
+        // The starter toy's own script: a collision on it puts the bear in PlayWithItem01.
+        bear.playItems[(int)ItemManager.ItemID.Item01].AddComponent<Item01>();
         var clothes = Child("Clothes", root);
         clothes.SetActive(false);
         bear.clothes = new[] { clothes };
