@@ -210,7 +210,7 @@ public class BearStateManager : Singleton<BearStateManager>, ManagerBase
         SoundManager.Instance.PlaySE(SoundManager.SE.Sleep);
     }
 
-    void PlayWithHulaHoo_Exit()
+    void PlayWithHulaHoop_Exit()
     {
         Singleton<GameManager>.Instance.bear.transform.position = Vector3.zero;
     }
