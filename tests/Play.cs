@@ -42,6 +42,21 @@ public sealed class Play : IDisposable
         if (finishTutorial) SaveDataManager.CommonData.SetTutorialFinished(true);
     }
 
+    /// <summary>Into the room on a save whose tutorial is done, just left, needs at half, then <paramref name="save"/>.</summary>
+    public void EnterFinishedGame(Action save = null)
+    {
+        Run("wait 2");
+        SaveDataManager.CommonData.SetDoneTutorialStep((int)TutorialManager.Steps.Done10);
+        SaveDataManager.CommonData.SetTutorialFinished(true);
+        SaveDataManager.SetLastExitTime();
+        SaveDataManager.BearData.SetCurrentFeel(0.5f);
+        SaveDataManager.BearData.SetCurrentEat(0.5f);
+        SaveDataManager.BearData.SetCurrentSleep(0.5f);
+        save?.Invoke();
+        Run("click Start", "wait 4");
+        Assert.Equal("Room", Engine.CurrentScene);
+    }
+
     public void Dispose()
     {
         Engine.Output = Console.Out;

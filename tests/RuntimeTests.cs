@@ -33,25 +33,11 @@ public class RuntimeTests
         Assert.True(shown.Contains("bear: Idle"), shown);
     }
 
-    /// <summary>Into the room on a save whose tutorial is done, just left, needs at half.</summary>
-    private static Play InRoom()
-    {
-        var play = new Play();
-        play.Run("wait 1");
-        SaveDataManager.CommonData.SetDoneTutorialStep((int)TutorialManager.Steps.Done10);
-        SaveDataManager.CommonData.SetTutorialFinished(true);
-        SaveDataManager.SetLastExitTime();
-        SaveDataManager.BearData.SetCurrentFeel(0.5f);
-        SaveDataManager.BearData.SetCurrentEat(0.5f);
-        SaveDataManager.BearData.SetCurrentSleep(0.5f);
-        play.Run("click Start", "wait 4");
-        return play;
-    }
-
     [Fact]
     public void UILockFreesButtonsAndBearAfterItsInterval()
     {
-        using var play = InRoom();
+        using var play = new Play();
+        play.EnterFinishedGame();
         var ui = GameUIManager.Instance;
         ui.StartCoroutine(ui.UILock(2f));
         play.Run("wait 0.1");
@@ -65,7 +51,8 @@ public class RuntimeTests
     [Fact]
     public void PlayedStateReturnsAfterItsClip()
     {
-        using var play = InRoom();
+        using var play = new Play();
+        play.EnterFinishedGame();
         var states = BearStateManager.Instance;
         states.StartCoroutine(states.PlayAnimationAndStateChange(Animator.StringToHash("Bark"), BearState.CurrentBearState.Idle));
         play.Run("wait 0.5");

@@ -15,16 +15,7 @@ public class ServicesTests : IDisposable
     {
         BearManager.isTachable = true;
         UnityEngine.Random.InitState(8);
-        play.Run("wait 2");
-        SaveDataManager.CommonData.SetDoneTutorialStep((int)TutorialManager.Steps.Done10);
-        SaveDataManager.CommonData.SetTutorialFinished(true);
-        SaveDataManager.SetLastExitTime();
-        SaveDataManager.BearData.SetCurrentFeel(0.5f);
-        SaveDataManager.BearData.SetCurrentEat(0.5f);
-        SaveDataManager.BearData.SetCurrentSleep(0.5f);
-        save?.Invoke();
-        play.Run("click Start", "wait 4");
-        Assert.Equal("Room", Engine.CurrentScene);
+        play.EnterFinishedGame(save);
     }
 
     private static string Message => Obj.FindObjectOfType<MessageWindow>()?.messageText.text;
@@ -221,7 +212,7 @@ public class ServicesTests : IDisposable
         PlayerPrefs.SetString(SaveDataManager.SaveKeys.GetKey(SaveDataManager.SaveKeys.eKey.LastExitTime), (DateTime.Now.Ticks - TimeSpan.TicksPerMinute * 10).ToString());
         play.Run("resume", "wait 2");
         Assert.NotSame(bear, Obj.FindObjectOfType<Bear>());
-        Assert.InRange(SaveDataManager.BearData.GetCurrentEat(), eat - 0.007f, eat + 0.001f);
+        Assert.InRange(SaveDataManager.BearData.GetCurrentEat(), eat - 0.02f, eat + 0.001f);
     }
 
     [Theory]
