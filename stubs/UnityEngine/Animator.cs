@@ -99,13 +99,10 @@ namespace UnityEngine
         public void SetBool(int id, bool value) => parameters[names.TryGetValue(id, out var n) ? n : id.ToString()] = value;
         public bool GetBool(string name) => parameters.TryGetValue(name, out var v) && v is bool b && b;
         public void SetTrigger(string name) => parameters[name] = "trigger";
-        public void ResetTrigger(string name) => parameters.Remove(name);
         public void SetFloat(string name, float value) => parameters[name] = value;
-        public void SetInteger(string name, int value) => parameters[name] = value;
 
         /// <summary>The parameters as set, for the host's `show`.</summary>
         public IEnumerable<KeyValuePair<string, object>> Parameters => parameters;
-        public string StateName => CurrentState;
 
         void IEngineTick.Tick(float deltaTime, float unscaledDeltaTime)
         {

@@ -37,7 +37,6 @@ namespace UnityEngine
 
         public static void Destroy(Object obj) => Engine.Destroy(obj, 0f);
         public static void Destroy(Object obj, float t) => Engine.Destroy(obj, t);
-        public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
         public static void DontDestroyOnLoad(Object obj)
         {
             GameObject go = obj as GameObject ?? (obj as Component)?.gameObject;
@@ -119,7 +118,6 @@ namespace UnityEngine
         public bool activeSelf => activeSelfField;
         public bool activeInHierarchy => activeSelfField && !destroyed &&
             (transformField.parent == null || transformField.parent.gameObject.activeInHierarchy);
-        public bool isStatic;
 
         public void SetActive(bool value)
         {
@@ -237,6 +235,5 @@ namespace UnityEngine
         public void StopAllCoroutines() => Engine.StopAllCoroutines(this);
         public void Invoke(string methodName, float time) =>
             Engine.StartCoroutine(this, Engine.DelayedCall(this, methodName, time));
-        public static void print(object message) => Debug.Log(message);
     }
 }

@@ -15,9 +15,6 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
-        public static float realtimeSinceStartup => unscaledTime;
-        public static float timeSinceLevelLoad => time;
-        public static int frameCount => Engine.FrameCount;
         public static float timeScale = 1f;
 
         internal static void Advance(float dt)

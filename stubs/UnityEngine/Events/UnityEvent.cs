@@ -8,7 +8,6 @@ using System.Linq;
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
-    public delegate void UnityAction<T0>(T0 arg0);
 
     public abstract class UnityEventBase
     {
@@ -21,8 +20,6 @@ namespace UnityEngine.Events
         private List<UnityAction> listeners = new List<UnityAction>();
 
         public void AddListener(UnityAction call) => listeners.Add(call);
-        public void RemoveListener(UnityAction call) => listeners.Remove(call);
-        public void RemoveAllListeners() => listeners.Clear();
 
         /// <summary>What a scene saves as an OnClick entry: a method of an object (the host adds these).</summary>
         public void AddPersistentListener(UnityAction call) => persistent.Add(call);
@@ -43,22 +40,6 @@ namespace UnityEngine.Events
             copy.persistent = persistent.Select(c => c.Target is Object o
                 ? (UnityAction)Delegate.CreateDelegate(typeof(UnityAction), remap(o), c.Method)
                 : c).ToList();
-            return copy;
-        }
-    }
-
-    public class UnityEvent<T0> : UnityEventBase
-    {
-        private List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
-        public void AddListener(UnityAction<T0> call) => listeners.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => listeners.Remove(call);
-        public void RemoveAllListeners() => listeners.Clear();
-        public void Invoke(T0 arg) { foreach (var call in listeners.ToList()) call(arg); }
-
-        internal override UnityEventBase CloneFor(Func<Object, Object> remap)
-        {
-            var copy = (UnityEvent<T0>)MemberwiseClone();
-            copy.listeners = new List<UnityAction<T0>>();
             return copy;
         }
     }
