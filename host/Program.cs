@@ -158,7 +158,9 @@ public static class Commands
         foreach (var window in UnityEngine.Object.FindObjectsOfType<MessageWindow>())
             o.WriteLine("message: " + window.messageText.text);
         var sound = UnityEngine.Object.FindObjectOfType<SoundManager>();
-        if (sound != null) o.WriteLine("music: " + sound.currentMusic);
+        if (sound != null)
+            o.WriteLine("music: " + string.Join(", ", sound.MusicSource.Where(s => s != null && s.isPlaying).Select(s => s.clip?.name ?? s.name)) +
+                " (last asked: " + sound.currentMusic + ")");
         o.WriteLine(string.Format(CultureInfo.InvariantCulture, "blood {0:0.##}", BleedBehavior.BloodAmount));
     }
 }
