@@ -179,6 +179,7 @@ public class DangerTests
         Enter(play, life: 30);
         string output = Attack(play, Bite) + play.Run("wait 3", "tap Bear(Clone)", "wait 4");
         Assert.Equal(PS.BeInHospital, Player);
+        Assert.Contains("[analytics] checkInHospital {currentFriendShip=0}", output);
         Assert.True(UI.inHospitalPanel.gameObject.activeInHierarchy);
         Assert.Matches("^(02:00:00|01:59:5.)$", UI.inHospitalTime.text);
         Assert.True(SoundManager.Instance.MusicSource[(int)SoundManager.Music.Hospital].isPlaying);
@@ -186,7 +187,9 @@ public class DangerTests
         Assert.False(BearManager.isTachable);
         Assert.Equal(1, Hits);
 
-        play.Run("click CheckOutByAd", "wait 3");
+        output = play.Run("click CheckOutByAd", "wait 3");
+        Assert.Contains("[ad] rewarded show (Hospital Android)", output);
+        Assert.Contains("[analytics] checkOutHospital {currentFriendShip=0}", output);
         Assert.Equal(PS.Default, Player);
         Assert.False(UI.inHospitalPanel.gameObject.activeInHierarchy);
         Assert.Equal(100, Life);
@@ -222,6 +225,7 @@ public class DangerTests
         Assert.False(SoundManager.Instance.MusicSource[(int)SoundManager.Music.Game].isPlaying);
         play.Run("wait 5");
         Assert.Contains("[sound] GameOver", play.Output);
+        Assert.Contains("[analytics] death {currentFriendShip=50}", play.Output);
         var dead = Singleton<GameManager>.Instance.deadTimeline;
         Assert.Same(Singleton<BearManager>.Instance.bearAnimator, dead.GetGenericBinding(dead.playableAsset.outputs[0].sourceObject));
         Assert.True(dead.time > 0 && !Singleton<RoomManager>.Instance.roomItems[0].activeSelf);
@@ -229,8 +233,11 @@ public class DangerTests
         Assert.Equal((0, 1), (Life, Saved.GetCurrentDeathNumber()));
         Assert.True(Saved.GetIsDead());
 
-        play.Run("click ReviveByAd", "wait 3");
+        string revived = play.Run("click ReviveByAd", "wait 3");
+        Assert.Contains("[ad] rewarded show (Revive Android)", revived);
+        Assert.Contains("[analytics] revive {currentFriendShip=50}", revived);
         Assert.Equal(PS.Default, Player);
+        Assert.True(SoundManager.Instance.MusicSource[(int)SoundManager.Music.Game].isPlaying);
         Assert.False(UI.deathPanel.gameObject.activeInHierarchy);
         Assert.Equal((0.5f, 100), (Stats.GetCurrentFriendShip(), Life));
         Assert.False(Saved.GetIsDead());

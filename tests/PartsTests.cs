@@ -251,30 +251,4 @@ public class PartsTests
         Assert.Contains("[analytics] gameComplete", complete);
         Assert.DoesNotContain("currentFriendShip", complete);
     }
-
-    [Fact]
-    public void DangerAndRewardEventsCarryFriendship()
-    {
-        using var play = new Play();
-        UnityEngine.Random.InitState(3);
-        play.Run("wait 1");
-        Common.SetTutorialFinished(true);
-        Common.SetDoneTutorialStep(10);
-        BearData.AddCurrentFriendShip(0.5f);
-        PlayerPrefs.SetString("LastExitTime", DateTime.Now.AddDays(-3).Ticks.ToString());
-        Assert.Contains("[analytics] death {currentFriendShip=50}", play.Run("click Start", "wait 6"));
-        Assert.Contains("[analytics] revive {currentFriendShip=50}", play.Run("click ReviveByAd", "wait 3"));
-
-        Lives.AddCurrentAidKit(-1);
-        play.Run("wait 11");
-        Assert.Contains("[analytics] getRewardItem {itemName=AidKit}", play.Run("tap FirstAidKit(Clone)", "click OkButton", "wait 1"));
-
-        // Low life and every need spent: the come-back attack's hit sends the player to hospital.
-        PlayerPrefs.SetString("LastExitTime", DateTime.Now.Ticks.ToString());
-        Lives.SetCurrentLife(10);
-        Needs(0f, 0f);
-        play.Restart();
-        Assert.Contains("[analytics] checkInHospital {currentFriendShip=50}", play.Run("wait 2", "click Start", "wait 12"));
-        Assert.Contains("[analytics] checkOutHospital {currentFriendShip=50}", play.Run("click CheckOutByAd", "wait 1"));
-    }
 }

@@ -35,6 +35,7 @@ public class ServicesTests : IDisposable
         Assert.Equal("Watch a short video to get a first aid kit?", Message);
         string shown = play.Run("click OkButton");
         Assert.Contains("[ad] rewarded show (Items Android)", shown);
+        Assert.Contains("[analytics] getRewardItem {itemName=AidKit}", shown);
         Assert.Equal(3, SaveDataManager.PlayerData.GetCurrentAidKit());
         Assert.NotNull(GameObject.Find("AidKitIcon(Clone)"));
         Assert.Null(Obj.FindObjectOfType<AidKit>());
@@ -103,34 +104,6 @@ public class ServicesTests : IDisposable
         Assert.Contains("[ad] interstitial show", play.Run("wait 1"));
         Assert.Contains("[ad] banner destroy", play.Run("key Escape"));
         Assert.True(Engine.QuitRequested);
-    }
-
-    [Fact]
-    public void HospitalAndReviveVideosReachTheirRewards()
-    {
-        using var play = new Play();
-        Enter(play, () =>
-        {
-            SaveDataManager.PlayerData.SetCurrentLife(0);
-            SaveDataManager.PlayerData.SetIsHospital(true);
-            SaveDataManager.PlayerData.SetInHospitalTime();
-            SaveDataManager.BearData.AddCurrentFriendShip(0.3f);
-        });
-        Assert.NotNull(GameObject.Find("InHospitalPanel"));
-        string shown = play.Run("click CheckOutByAd", "wait 3");
-        Assert.Contains("[ad] rewarded show (Hospital Android)", shown);
-        Assert.Contains("[analytics] checkOutHospital", shown);
-        Assert.Equal(100, SaveDataManager.PlayerData.GetCurrentLife());
-        Assert.Null(GameObject.Find("InHospitalPanel"));
-
-        play.Run("click DebugOpen", "type LastExitTime 2020-01-01", "click SetLastExitTime", "click DebugClose", "pause", "resume", "wait 6");
-        Assert.NotNull(GameObject.Find("DeathPanel"));
-        shown = play.Run("click ReviveByAd", "wait 3");
-        Assert.Contains("[ad] rewarded show (Revive Android)", shown);
-        Assert.Contains("[analytics] revive", shown);
-        Assert.Null(GameObject.Find("DeathPanel"));
-        Assert.Equal(0.3f, SaveDataManager.BearData.GetCurrentFriendShip(), 3);
-        Assert.True(Playing(SoundManager.Music.Game));
     }
 
     [Fact]
