@@ -36,10 +36,6 @@ public static partial class Scenes
     private static readonly float[] ToyFriendShipPoints = { 0.010f, 0.012f, 0.015f, 0.018f, 0.020f, 0.022f, 0.025f };
     /// <summary>Cooldown in seconds; under an hour, as the toy box shows only mm:ss.</summary>
     private static readonly float[] ToyCooldowns = { 60f, 120f, 180f, 300f, 300f, 600f, 600f };
-    /// <summary>The "conversation" parameter of each toy (the code keeps it, reads it nowhere).</summary>
-    private static readonly float[] ToySleepPoints = { 0.02f, 0.02f, 0.02f, 0.02f, 0.02f, 0.02f, 0.02f };
-    /// <summary>Seconds of one play: the length of the bear's PlayWith* clips (host/Prefabs.cs).</summary>
-    private static readonly float[] ToyPlayTimes = { 4f, 4f, 4f, 4f, 4f, 4f, 4f };
     /// <summary>
     /// Friendship (0..100 scale, as BearManager compares friendship × 100) at which a toy unlocks;
     /// 0 means it unlocks by rank instead. Item01 is the starter toy.
@@ -65,8 +61,6 @@ public static partial class Scenes
     private static readonly float[] FoodFriendShipPoints = { 0.004f, 0.006f, 0.008f, 0.010f, 0.012f };
     /// <summary>Cooldown in seconds before the same food can be given again.</summary>
     private static readonly float[] FoodCooldowns = { 30f, 60f, 120f, 180f, 300f };
-    /// <summary>The sleep parameter of each food (kept, read nowhere).</summary>
-    private static readonly float[] FoodSleepPoints = { 0f, 0f, 0f, 0f, 0f };
 
     // ---- the room ----
 

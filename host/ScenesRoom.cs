@@ -93,8 +93,6 @@ public static partial class Scenes
         items.feelPointByItems = (float[])ToyFeelPoints.Clone();
         items.friendShipPointByItems = (float[])ToyFriendShipPoints.Clone();
         items.timeSpanByItems = (float[])ToyCooldowns.Clone();
-        items.decreaseSleepPointByItems = (float[])ToySleepPoints.Clone();
-        items.playTimes = (float[])ToyPlayTimes.Clone();
         items.unlockItems = new ItemManager.Item[count];
         for (int i = 0; i < count; i++)
         {
@@ -105,9 +103,6 @@ public static partial class Scenes
                 unlockFriendShip = ToyUnlockFriendShip[i],
             };
         }
-        items.bearState = new BearState.CurrentBearState[count];
-        // The spot where a toy is put down.
-        items.itemObj = Node("ItemObject", Vector3.zero);
     }
 
     private static void SetFoodTable(FoodManager foods)
@@ -115,7 +110,6 @@ public static partial class Scenes
         foods.eatPointByItems = (float[])FoodEatPoints.Clone();
         foods.friendShipPointByFoods = (float[])FoodFriendShipPoints.Clone();
         foods.timeSpanByFoods = (float[])FoodCooldowns.Clone();
-        foods.decreaseSleepPointByFoods = (float[])FoodSleepPoints.Clone();
     }
 
     // ---- world ----

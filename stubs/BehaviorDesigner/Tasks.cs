@@ -12,7 +12,6 @@ namespace BehaviorDesigner.Runtime.Tasks
     {
         /// <summary>The object the task runs on.</summary>
         protected GameObject gameObject;
-        protected Transform transform;
 
         /// <summary>
         /// Not a library API: the host calls it to put the task on an object (the tree's owner).
@@ -21,7 +20,6 @@ namespace BehaviorDesigner.Runtime.Tasks
         public void Bind(GameObject owner)
         {
             gameObject = owner;
-            transform = owner.transform;
             for (var t = GetType(); t != typeof(Task); t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     if (typeof(SharedVariable).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract && f.GetValue(this) == null)
@@ -45,14 +43,12 @@ namespace BehaviorDesigner.Runtime.Tasks
     [System.AttributeUsage(System.AttributeTargets.Class)]
     public sealed class TaskCategoryAttribute : System.Attribute
     {
-        public readonly string category;
-        public TaskCategoryAttribute(string category) { this.category = category; }
+        public TaskCategoryAttribute(string category) { }
     }
 
     [System.AttributeUsage(System.AttributeTargets.Class)]
     public sealed class TaskDescriptionAttribute : System.Attribute
     {
-        public readonly string description;
-        public TaskDescriptionAttribute(string description) { this.description = description; }
+        public TaskDescriptionAttribute(string description) { }
     }
 }

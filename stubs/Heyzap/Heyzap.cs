@@ -28,40 +28,54 @@ namespace Heyzap
         public static void Destroy() => Engine.Output.WriteLine("[ad] banner destroy");
     }
 
-    public static class HZInterstitialAd
+    /// <summary>One kind of ad: a fetch completes the next frame, and the ad then stays available.</summary>
+    internal sealed class AdFetch
     {
-        private static bool fetching, fetched;
+        private readonly string kind;
+        private readonly System.Action loaded;
+        private bool fetching;
+        internal bool fetched;
 
-        static HZInterstitialAd()
+        internal AdFetch(string kind, System.Action loaded = null)
         {
+            this.kind = kind;
+            this.loaded = loaded;
             Engine.ResetStatics += () => fetching = fetched = false;
         }
 
-        public static void Fetch()
+        internal void Fetch()
         {
-            Engine.Output.WriteLine("[ad] interstitial fetch");
+            Engine.Output.WriteLine("[ad] " + kind + " fetch");
             fetching = true;
             Engine.LateTick -= Loaded;
             Engine.LateTick += Loaded;
         }
 
-        private static void Loaded(float deltaTime, float unscaledDeltaTime)
+        private void Loaded(float deltaTime, float unscaledDeltaTime)
         {
             Engine.LateTick -= Loaded;
             if (!fetching) return;
             fetching = false;
             fetched = true;
-            Engine.Output.WriteLine("[ad] interstitial available");
+            Engine.Output.WriteLine("[ad] " + kind + " available");
+            loaded?.Invoke();
         }
+    }
+
+    public static class HZInterstitialAd
+    {
+        private static readonly AdFetch ad = new AdFetch("interstitial");
+
+        public static void Fetch() => ad.Fetch();
 
         public static bool IsAvailable()
         {
-            Engine.Output.WriteLine("[ad] interstitial is available: " + (fetched ? "yes" : "no"));
-            return fetched;
+            Engine.Output.WriteLine("[ad] interstitial is available: " + (ad.fetched ? "yes" : "no"));
+            return ad.fetched;
         }
 
         public static void Show() =>
-            Engine.Output.WriteLine(fetched ? "[ad] interstitial show" : "[ad] interstitial show failed: none fetched");
+            Engine.Output.WriteLine(ad.fetched ? "[ad] interstitial show" : "[ad] interstitial show failed: none fetched");
     }
 
     public class HZIncentivizedShowOptions
@@ -75,48 +89,28 @@ namespace Heyzap
 
         private const string DefaultTag = "default";
         private static AdDisplayListener listener;
-        private static bool fetching, fetched;
+        private static readonly AdFetch ad = new AdFetch("rewarded", () => listener?.Invoke("available", DefaultTag));
 
         static HZIncentivizedAd()
         {
-            Engine.ResetStatics += () =>
-            {
-                listener = null;
-                fetching = fetched = false;
-            };
+            Engine.ResetStatics += () => listener = null;
         }
 
         public static void SetDisplayListener(AdDisplayListener displayListener) => listener = displayListener;
 
-        public static void Fetch()
-        {
-            Engine.Output.WriteLine("[ad] rewarded fetch");
-            fetching = true;
-            Engine.LateTick -= Loaded;
-            Engine.LateTick += Loaded;
-        }
-
-        private static void Loaded(float deltaTime, float unscaledDeltaTime)
-        {
-            Engine.LateTick -= Loaded;
-            if (!fetching) return;
-            fetching = false;
-            fetched = true;
-            Engine.Output.WriteLine("[ad] rewarded available");
-            listener?.Invoke("available", DefaultTag);
-        }
+        public static void Fetch() => ad.Fetch();
 
         /// <summary>The fetched video is not bound to a tag: the tag names where it is shown.</summary>
         public static bool IsAvailable(string tag)
         {
-            Engine.Output.WriteLine("[ad] rewarded is available (" + tag + "): " + (fetched ? "yes" : "no"));
-            return fetched;
+            Engine.Output.WriteLine("[ad] rewarded is available (" + tag + "): " + (ad.fetched ? "yes" : "no"));
+            return ad.fetched;
         }
 
         public static void ShowWithOptions(HZIncentivizedShowOptions showOptions)
         {
             string tag = showOptions.Tag;
-            if (!fetched)
+            if (!ad.fetched)
             {
                 Engine.Output.WriteLine("[ad] rewarded show failed (" + tag + "): none fetched");
                 listener?.Invoke("failed", tag);

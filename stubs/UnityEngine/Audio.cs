@@ -1,7 +1,7 @@
 // Stand-in for the engine's audio: AudioClip, AudioSource (nothing is heard: Play prints
 // `[sound] <name>`, the clip's name or else the GameObject's; a sound plays for its clip's length in
 // unscaled time, or until stopped when it loops) and, in UnityEngine.Audio, AudioMixer and
-// AudioMixerSnapshot (a transition records the snapshots' target weights).
+// AudioMixerSnapshot (nothing is heard, so a transition changes nothing).
 
 namespace UnityEngine
 {
@@ -69,20 +69,10 @@ namespace UnityEngine
 
 namespace UnityEngine.Audio
 {
-    public class AudioMixerSnapshot : Object
-    {
-        /// <summary>The weight this snapshot's last transition moves to.</summary>
-        internal float weight;
-    }
+    public class AudioMixerSnapshot : Object { }
 
     public class AudioMixer : Object
     {
-        public void TransitionToSnapshots(AudioMixerSnapshot[] snapshots, float[] weights, float timeToReach)
-        {
-            if (snapshots.Length != weights.Length)
-                throw new System.ArgumentException("snapshots and weights differ in length");
-            for (int i = 0; i < snapshots.Length; i++)
-                if (snapshots[i] != null) snapshots[i].weight = weights[i];
-        }
+        public void TransitionToSnapshots(AudioMixerSnapshot[] snapshots, float[] weights, float timeToReach) { }
     }
 }

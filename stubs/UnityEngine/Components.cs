@@ -1,6 +1,5 @@
 // Stand-in for the engine's physics components Rigidbody and Collision: a plain physics stand-in
-// with one floor. Each frame (before the scripts' Update) a body that uses gravity and is not
-// kinematic falls under gravity from its transform.position to the floor at y = 0; there it stops
+// with one floor. Each frame (before the scripts' Update) a body falls under gravity from its transform.position to the floor at y = 0; there it stops
 // and its GameObject gets OnCollisionEnter(Collision) once, until it is lifted off the floor again.
 
 namespace UnityEngine
@@ -9,8 +8,6 @@ namespace UnityEngine
     {
         private const float Gravity = 9.81f;
 
-        public bool useGravity = true;
-        public bool isKinematic;
         private float fallSpeed;
         private bool onFloor;
 
@@ -18,7 +15,7 @@ namespace UnityEngine
         {
             Vector3 p = transform.position;
             if (onFloor && p.y > 0f) onFloor = false;
-            if (onFloor || isKinematic || !useGravity) return;
+            if (onFloor) return;
 
             fallSpeed += Gravity * deltaTime;
             p.y -= fallSpeed * deltaTime;
@@ -31,15 +28,10 @@ namespace UnityEngine
             transform.position = p;
             fallSpeed = 0f;
             onFloor = true;
-            gameObject.SendMessage("OnCollisionEnter", new Collision(null), SendMessageOptions.DontRequireReceiver);
+            gameObject.SendMessage("OnCollisionEnter", new Collision(), SendMessageOptions.DontRequireReceiver);
         }
     }
 
-    /// <summary>What a body hit; the floor is no GameObject here, so gameObject is null for it.</summary>
-    public class Collision
-    {
-        public GameObject gameObject { get; }
-
-        internal Collision(GameObject other) { gameObject = other; }
-    }
+    /// <summary>What a body hit: here always the floor, which the scripts do not read.</summary>
+    public class Collision { }
 }

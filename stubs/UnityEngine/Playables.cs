@@ -34,17 +34,8 @@ namespace UnityEngine
     public struct ExposedReference<T> where T : Object
     {
         public PropertyName exposedName;
-        public Object defaultValue;
 
-        public T Resolve(IExposedPropertyTable resolver)
-        {
-            if (resolver != null)
-            {
-                Object value = resolver.GetReferenceValue(exposedName, out bool valid);
-                if (valid) return value as T;
-            }
-            return defaultValue as T;
-        }
+        public T Resolve(IExposedPropertyTable resolver) => resolver?.GetReferenceValue(exposedName, out _) as T;
     }
 }
 
@@ -95,7 +86,6 @@ namespace UnityEngine.Playables
 
         public PlayState state => playState;
         public PlayableGraph playableGraph => new PlayableGraph(this);
-        public double duration => playableAsset != null ? playableAsset.duration : 0;
 
         /// <summary>Starts the asset from time 0; without an asset nothing plays.</summary>
         public void Play()
@@ -103,12 +93,6 @@ namespace UnityEngine.Playables
             if (playableAsset == null) return;
             time = 0;
             playState = PlayState.Playing;
-        }
-
-        public void Stop()
-        {
-            time = 0;
-            playState = PlayState.Paused;
         }
 
         public void SetGenericBinding(Object key, Object value)
@@ -131,8 +115,8 @@ namespace UnityEngine.Playables
         {
             if (playState != PlayState.Playing) return;
             time += deltaTime;
-            if (time < duration) return;
-            time = duration;
+            if (time < playableAsset.duration) return;
+            time = playableAsset.duration;
             playState = PlayState.Paused;
         }
     }
