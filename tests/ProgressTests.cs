@@ -17,7 +17,6 @@ public class ProgressTests
     static void Enter(Play play, float friendship, params int[] counters)
     {
         BearManager.isTachable = true;
-        I2.Loc.LocalizationManager.CurrentLanguageCode = "en";
         Random.InitState(7);
         play.Run("wait 2");
         CommonData.SetDoneTutorialStep(10); CommonData.SetTutorialFinished(true);
@@ -184,7 +183,6 @@ public class ProgressTests
         Assert.True(File.Exists(shot));
         play.Run("click Settings", "click LangKo", "click SettingsClose");
         Assert.Contains("[share] " + shot + " 곰과 함께 살고 있어요! #나의반려곰", play.Run("click Camera"));
-        I2.Loc.LocalizationManager.CurrentLanguageCode = "en";
     }
 
     // The five counters | their scores | the rating. Rows 1-9 cross each table's thresholds; the

@@ -6,10 +6,8 @@ using Xunit;
 using Obj = UnityEngine.Object;
 
 /// <summary>Reward items, ads, settings, language, support links, leaving and coming back.</summary>
-public class ServicesTests : IDisposable
+public class ServicesTests
 {
-    public void Dispose() => I2.Loc.LocalizationManager.CurrentLanguageCode = "en";
-
     /// <summary>Into the room: tutorial done, needs at half, just left, then <paramref name="save"/>.</summary>
     private static void Enter(Play play, Action save = null)
     {
@@ -132,12 +130,19 @@ public class ServicesTests : IDisposable
     }
 
     [Fact]
-    public void LanguageChangesTheNextRewardMessage()
+    public void LanguageChangesTheNextRewardMessageAndLastsToTheNextLaunch()
     {
         using var play = new Play();
         Enter(play, () => SaveDataManager.PlayerData.AddCurrentAidKit(-1));
         play.Run("click Settings", "click LangJa", "click SettingsClose", "wait 7", "tap FirstAidKit(Clone)");
         Assert.Equal("動画を見て救急箱をもらいますか？", Message);
+
+        play.Restart();
+        Assert.Contains("クマと暮らしています！", play.Run("wait 2", "click Start", "wait 4", "click Camera"));
+        play.Run("click DebugOpen", "click DeleteAllData");
+        play.Restart();
+        play.EnterFinishedGame();
+        Assert.Contains("I'm living with a bear!", play.Run("click Camera"));
     }
 
     [Theory]

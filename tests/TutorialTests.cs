@@ -169,6 +169,9 @@ public class TutorialTests
         Assert.Equal(0.5f, SaveDataManager.BearData.GetCurrentFeel(), 3);
         Assert.Equal(0.4f, SaveDataManager.BearData.GetCurrentEat(), 3);
         Assert.Equal(0.2f, SaveDataManager.BearData.GetCurrentFriendShip(), 3);
+        // A value that is not a number: the click's exception is logged and feel stays.
+        Assert.Contains("[exception] System.FormatException", play.Run("type FeelPoints abc", "click SetFeel"));
+        Assert.Equal(0.5f, SaveDataManager.BearData.GetCurrentFeel(), 3);
         Assert.Equal(new[] { 200, 50, 40, 30 }, new[] { ui.friendShipGauge.valueCurrent, ui.feelGauge.valueCurrent,
             ui.eatGauge.valueCurrent, ui.sleepGauge.valueCurrent });
         play.Run("click ClearParams");

@@ -1,26 +1,29 @@
 // Stand-in for the I2 Localization asset (namespace I2.Loc). Only the members the game's scripts
-// call are provided: ScriptLocalization.Get(term) and LocalizationManager.CurrentLanguageCode.
+// call are provided: ScriptLocalization.Get(term) and LocalizationManager.CurrentLanguageCode,
+// which is saved in PlayerPrefs.
 // Terms are read once, lazily, from Resources/I2Languages.tsv next to the running program
 // (a header "Key<TAB>en<TAB>ja<TAB>zh-CN<TAB>zh-TW<TAB>ko", then one tab-separated row per term).
 using System;
 using System.IO;
 using System.Collections.Generic;
+using UnityEngine;
 
 namespace I2.Loc
 {
     public static class LocalizationManager
     {
         const string DefaultLanguageCode = "en";
-        static string currentLanguageCode = DefaultLanguageCode;
+        const string LanguageCodeKey = "I2.Loc.CurrentLanguageCode";
 
         /// <summary>
-        /// The language Get translates into. A code that is not a column of the table is kept as
+        /// The language Get translates into, kept in PlayerPrefs so that it lasts to the next launch
+        /// (English for a save that has none). A code that is not a column of the table is kept as
         /// set, and Get then answers in English.
         /// </summary>
         public static string CurrentLanguageCode
         {
-            get { return currentLanguageCode; }
-            set { currentLanguageCode = string.IsNullOrEmpty(value) ? DefaultLanguageCode : value; }
+            get { return PlayerPrefs.GetString(LanguageCodeKey, DefaultLanguageCode); }
+            set { PlayerPrefs.SetString(LanguageCodeKey, string.IsNullOrEmpty(value) ? DefaultLanguageCode : value); }
         }
 
         static readonly object loadLock = new object();
@@ -49,7 +52,7 @@ namespace I2.Loc
             {
                 return null;
             }
-            string text = Cell(cells, currentLanguageCode);
+            string text = Cell(cells, CurrentLanguageCode);
             if (string.IsNullOrEmpty(text))
             {
                 text = Cell(cells, DefaultLanguageCode);

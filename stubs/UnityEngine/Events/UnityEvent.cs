@@ -1,6 +1,6 @@
 // Stand-in for the engine's UnityEvent and UnityAction (UnityEngine.Events). A scene's OnClick
 // entries are the persistent listeners: Instantiate copies them onto the copy's objects; listeners
-// added at run time stay with the original.
+// added at run time stay with the original. A listener that throws is logged, and the next one runs.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -29,7 +29,8 @@ namespace UnityEngine.Events
             foreach (var call in persistent.Concat(listeners).ToList())
             {
                 if (call.Target is Object o && o == null) continue;
-                call();
+                try { call(); }
+                catch (Exception e) { Debug.LogException(e); }
             }
         }
 
