@@ -386,6 +386,7 @@ public static partial class Scenes
         ui.resultMark.gameObject.SetActive(false);
         Button close = MakeButton("ResultClose", ui.resultBody, UIAnchor.RightTop, new Vector2(-40f, -40f),
             () => ui.ShowResultPanel(false), () => ui.UIMainShow(true));
+        close.gameObject.AddComponent<SceneLoader>().scene = SceneTransitionManager.eScene.Room;
         AddSound(close, SoundManager.SE.Close);
         MakeButton("StartOver", ui.resultBody, UIAnchor.CenterBottom, new Vector2(0f, 60f), ui.ShowResetMessageWindow);
         ui.resultPanel.gameObject.SetActive(false);

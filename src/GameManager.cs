@@ -176,6 +176,7 @@ public class GameManager : Singleton<GameManager>, ManagerBase
             Singleton<ResultManager>.Instance.RestResultNumbers();
 
             SaveDataManager.SetLastExitTime();
+            BearManager.isTachable = true;
 
             Singleton<SceneTransitionManager>.Instance.LoadScene(SceneTransitionManager.eScene.Room);
             Singleton<PlayerStateMangaer>.Instance.ChangeState(PlayerState.CurrentPlayerState.Default);
@@ -198,6 +199,7 @@ public class GameManager : Singleton<GameManager>, ManagerBase
             Singleton<ResultManager>.Instance.RestResultNumbers();
 
             SaveDataManager.SetLastExitTime();
+            BearManager.isTachable = true;
             SaveDataManager.CommonData.SetCompleteGame(false);
         }
     }

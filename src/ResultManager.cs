@@ -313,7 +313,7 @@ public class ResultManager : Singleton<ResultManager>, ManagerBase
             return Rating.D;
         }
         //E
-        if(totalScore < ratingScorePoints[(int)Rating.E])
+        if(totalScore <= ratingScorePoints[(int)Rating.D])
         {
             if (!Singleton<ItemManager>.Instance.HasItem(ItemManager.ItemID.Item04))
             {

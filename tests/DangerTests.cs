@@ -247,20 +247,24 @@ public class DangerTests
     public void StartingAgainAfterDeathIsARebirth()
     {
         using var play = new Play();
-        Enter(play, friendship: 0.5f, life: 0, setup: () =>
+        Enter(play, friendship: 0.5f, hoursAway: 48, setup: () =>
         {
-            Saved.SetIsDead(true);
             Saved.SetCurrentPettingNumber(7);
             Saved.SetCurrentGetAttackNumber(5);
             Saved.SetCurrentInHospitalNumber(2);
             Saved.SetCurrentDeathNumber(1);
         });
+        Assert.Equal(PS.Death, Player);
+        // Back from the background without the ad: the room reloads in the same process.
+        play.Run("wait 5", "pause", "resume", "wait 5");
         Assert.False(Saved.GetIsDead());
         Assert.Equal((0f, 100), (Stats.GetCurrentFriendShip(), Life));
         Assert.Equal((0, 0, 0, 0), (Saved.GetCurrentPettingNumber(), Hits,
             Saved.GetCurrentInHospitalNumber(), Saved.GetCurrentDeathNumber()));
         Assert.Equal(1, Saved.GetCurrentNumberStart()); // the reloaded room counts its start
         Assert.Equal(PS.Default, Player);
+        Stats.SetCurrentFeel(0.6f);
+        Assert.Contains("Change State Idle to Pet", play.Run("wait 1", "stroke 40"));
     }
 
     [Theory]

@@ -122,6 +122,15 @@ public class ProgressTests
         play.Run("wait 1");
         Assert.Equal(PlayState.Paused, director.state);
         Assert.Single(play.Output.Split('\n'), l => l.StartsWith("[analytics] gameComplete"));
+
+        // Closing the result loads the room again: out of the ending, clothes on, the rank button.
+        play.Run("click ResultClose", "wait 4");
+        Assert.Equal(PlayerState.CurrentPlayerState.Default, PlayerStateMangaer.Instance.CurrentState());
+        Assert.NotEqual(BearState.CurrentBearState.Ending, BearStateManager.Instance.CurrentState());
+        Assert.True(SoundManager.Instance.MusicSource[(int)SoundManager.Music.Game].isPlaying);
+        Assert.True(GameManager.Instance.bear.clothes[0].activeSelf);
+        play.Run("click RankBudge");
+        Assert.True(UI.resultPanel.gameObject.activeSelf);
     }
 
     [Fact]
@@ -221,8 +230,6 @@ public class ProgressTests
 
             int[] toys = rating >= R.APlus ? new[] { 3, 4, 5, 6 } : rating >= R.B ? new[] { 3, 4, 5 }
                 : rating == R.C ? new[] { 3, 4 } : new[] { 3 };
-            // A total of 3 to 7 is rated E by the last return, past the E block and its unlock.
-            if (scores.Sum() >= 3 && rating == R.E) continue;
             Assert.Equal(new[] { 0 }.Concat(toys), Own);
             Assert.Equal(toys, New);
         }
