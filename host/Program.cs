@@ -143,6 +143,8 @@ public static class Commands
         var bear = UnityEngine.Object.FindObjectOfType<BearStateManager>();
         if (player != null) o.WriteLine("player: " + player.CurrentState());
         if (bear != null) o.WriteLine("bear: " + bear.CurrentState());
+        var animator = UnityEngine.Object.FindObjectOfType<Bear>()?.GetComponent<Animator>();
+        if (animator != null) o.WriteLine("bear flags: " + string.Join(", ", animator.Parameters.Where(p => p.Value is true).Select(p => p.Key)));
         o.WriteLine(string.Format(CultureInfo.InvariantCulture, "friendship {0:0.###} feel {1:0.###} eat {2:0.###} sleep {3:0.###}",
             SaveDataManager.BearData.GetCurrentFriendShip(), SaveDataManager.BearData.GetCurrentFeel(),
             SaveDataManager.BearData.GetCurrentEat(), SaveDataManager.BearData.GetCurrentSleep()));
@@ -157,6 +159,9 @@ public static class Commands
         o.WriteLine("open: " + string.Join(", ", open));
         foreach (var window in UnityEngine.Object.FindObjectsOfType<MessageWindow>())
             o.WriteLine("message: " + window.messageText.text);
+        foreach (var (name, text) in UnityEngine.Object.FindObjectsOfType<Text>().Select(t => (t.name, t.text))
+            .Concat(UnityEngine.Object.FindObjectsOfType<TMPro.TextMeshProUGUI>().Select(t => (t.name, t.text))).Where(t => !string.IsNullOrEmpty(t.text)))
+            o.WriteLine("text " + name + ": " + text.Replace('\n', ' '));
         var sound = UnityEngine.Object.FindObjectOfType<SoundManager>();
         if (sound != null)
             o.WriteLine("music: " + string.Join(", ", sound.MusicSource.Where(s => s != null && s.isPlaying).Select(s => s.clip?.name ?? s.name)) +
