@@ -199,7 +199,6 @@ public class GameManager : Singleton<GameManager>, ManagerBase
             Singleton<ResultManager>.Instance.RestResultNumbers();
 
             SaveDataManager.SetLastExitTime();
-            BearManager.isTachable = true;
             SaveDataManager.CommonData.SetCompleteGame(false);
         }
     }
