@@ -200,10 +200,7 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-    public class AsyncOperation : YieldInstruction
-    {
-        public bool isDone => true;
-    }
+    public class AsyncOperation : YieldInstruction { }
 
     public static class SceneManager
     {
