@@ -551,10 +551,11 @@ public class BearAttackManager : Singleton<BearAttackManager>,ManagerBase
                     yield return null;
             }
 
-            // Checked after each attack and its retreat. A hospital trip ends the sequence early
-            // and leaves isFinishAllAttacks false.
+            // Checked after each attack and its retreat. A hospital trip ends the sequence early,
+            // and the caller then restores the room around the hospital panel.
             if (Singleton<PlayerStateMangaer>.Instance.CurrentState() == PlayerState.CurrentPlayerState.BeInHospital)
             {
+                isFinishAllAttacks = true;
                 yield break;
             }
         }

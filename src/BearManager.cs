@@ -91,12 +91,11 @@ public class BearManager : Singleton<BearManager>, ManagerBase
 		{
 			StopCoroutine(decreaseTimer);
 		}
+		// Resets the in-session attack clock before the timer's first tick, so the timed attacks
+		// need their 15/20/25 second grace periods measured from this point.
+		comeBackTime = Time.time;
 		decreaseTimer = DecreaseBearParams();
 		StartCoroutine(decreaseTimer);
-
-		// Resets the in-session attack clock, so the timed attacks need their 15/20/25 second
-		// grace periods measured from this point.
-		comeBackTime = Time.time;
 
 		bool isComplete = SaveDataManager.CommonData.GetCompleteGame();
 		if (isComplete)

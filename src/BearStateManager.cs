@@ -449,6 +449,10 @@ public class BearStateManager : Singleton<BearStateManager>, ManagerBase
             }
         }
     }
+    void Walk_Exit()
+    {
+        Disable();
+    }
     #endregion
     /// <summary>
     /// Must run after GameManager.bear exists; the fsm has to be created before ChangeState is

@@ -42,10 +42,13 @@ public class MonitorLoader : MonoBehaviour
 		Debug.Log (remoteSettingKeys[(int)RemoteSettingKeys.Enable] + " : " + RemoteSettings.GetBool (remoteSettingKeys[(int)RemoteSettingKeys.Enable]));
 		Debug.Log (remoteSettingKeys[(int)RemoteSettingKeys.IconURL] + " : " + RemoteSettings.GetString (remoteSettingKeys[(int)RemoteSettingKeys.IconURL]));
 		Debug.Log (remoteSettingKeys[(int)RemoteSettingKeys.AppURL]+ " : " + RemoteSettings.GetString (remoteSettingKeys[(int)RemoteSettingKeys.AppURL]));
+		isEnable = RemoteSettings.GetBool(remoteSettingKeys[(int)RemoteSettingKeys.Enable], true);
 		promoTextureURL = RemoteSettings.GetString(remoteSettingKeys[(int)RemoteSettingKeys.IconURL]);
 		promoURL = RemoteSettings.GetString(remoteSettingKeys[(int)RemoteSettingKeys.AppURL]);
-		// Unlike Start, this reloads without checking the Enable flag or an empty URL.
-		StartCoroutine (LoadTexture (promoTextureURL));
+		// As in Start, a disabled promo or an empty icon URL loads nothing.
+		if (isEnable && !string.IsNullOrEmpty (promoTextureURL)) {
+			StartCoroutine (LoadTexture (promoTextureURL));
+		}
 	}
 
 	IEnumerator LoadTexture(string url){

@@ -847,10 +847,10 @@ public class SaveDataManager : MonoBehaviour, ManagerBase
             }
             else
             {
-                // An existing slot at the item ID is overwritten with now. With no slot there, one
-                // default entry is appended at the end of the list.
+                // An existing slot at the item ID is overwritten with now. With no slot there, the
+                // list is filled with default entries up to and including the item ID.
                 if (tTime.ElementAtOrDefault(itemID) == null)
-                    tTime.Add(tDefault);
+                    tTime.AddRange(Enumerable.Repeat(tDefault, itemID + 1 - tTime.Count));
                 else
                     tTime[itemID] = tCurrent;                    
             }
@@ -948,10 +948,10 @@ public class SaveDataManager : MonoBehaviour, ManagerBase
             }
             else
             {
-                // An existing slot at the food ID is overwritten with now. Otherwise, one default
-                // entry is appended.
+                // An existing slot at the food ID is overwritten with now. Otherwise, default
+                // entries fill the list up to and including the food ID.
                 if (tTime.ElementAtOrDefault(foodID) == null)
-                    tTime.Add(tDefault);
+                    tTime.AddRange(Enumerable.Repeat(tDefault, foodID + 1 - tTime.Count));
                 else
                     tTime[foodID] = tCurrent;
             }

@@ -14,9 +14,8 @@ public class SetBearObject : Action
 
     public override void OnStart()
 	{
-        // Assigning a GameObject creates a new SharedGameObject, which replaces the reference this
-        // field held.
-        bear = GameManager.Instance.bear.gameObject;
+        // Sets the value of the tree's shared variable, so the other tasks see the bear.
+        bear.Value = GameManager.Instance.bear.gameObject;
 	}
 
 	void Update()

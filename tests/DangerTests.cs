@@ -76,6 +76,7 @@ public class DangerTests
         Assert.Contains("Change State To :Walk", output);
         Assert.True(UI.guardButton.gameObject.activeSelf);
         Assert.Equal(BearState.CurrentBearState.Idle, Singleton<BearStateManager>.Instance.CurrentState());
+        Assert.False(Singleton<BearManager>.Instance.bearAnimator.GetBool("Walk"));
         Assert.Equal(0f, Singleton<GameManager>.Instance.bear.transform.position.z, 1);
         Assert.Equal(PS.Default, Player);
         Assert.True(UI.buttons[0].interactable);
@@ -179,6 +180,8 @@ public class DangerTests
         Enter(play, life: 30);
         string output = Attack(play, Bite) + play.Run("wait 3", "tap Bear(Clone)", "wait 4");
         Assert.Equal(PS.BeInHospital, Player);
+        // The attack ends: the guard button slides away.
+        Assert.Equal(-200f, ((RectTransform)UI.guardButton.transform).anchoredPosition.y, 1);
         Assert.Contains("[analytics] checkInHospital {currentFriendShip=0}", output);
         Assert.True(UI.inHospitalPanel.gameObject.activeInHierarchy);
         Assert.Matches("^(02:00:00|01:59:5.)$", UI.inHospitalTime.text);

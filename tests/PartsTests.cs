@@ -74,9 +74,9 @@ public class PartsTests
         Room(play);
         Assert.Equal(loads, Icon() != null);
         Assert.Contains("[open] " + Page, play.Run("tap Monitor"));
-        // An update reloads the icon without looking at the flag.
+        // An update loads the icon only while the promo is enabled.
         play.Run("remote promo_app_url " + Page);
-        Assert.Equal(64, Icon().width);
+        Assert.Equal(loads, Icon() != null);
     }
 
     [Fact]
@@ -125,8 +125,10 @@ public class PartsTests
         foreach (var t in new Task[] { new BearIdle(), new BearSleep(), new StopImmediately(), new ActivateNavMeshAgent() })
             Assert.Equal(TaskStatus.Failure, RunOn(t, plain));
         var setBear = new SetBearObject();
-        RunOn(setBear, plain);
-        Assert.Same(bear, setBear.bear.Value);
+        setBear.Bind(plain);
+        var shared = setBear.bear;
+        setBear.OnStart();
+        Assert.Same(bear, shared.Value);
     }
 
     [Fact]

@@ -14,7 +14,7 @@ public class TitleTests
         Assert.Equal(5, SaveDataManager.FoodData.GetOwnFoods().Length);
         Assert.Contains("[analytics] startGame", play.Output);
         long dayAgo = System.DateTime.Now.AddDays(-1).Ticks;
-        foreach (long used in new[] { SaveDataManager.ItemData.GetLastUseItemTime(0), SaveDataManager.FoodData.GetLastFoodItemTime(4), SaveDataManager.ItemData.GetLastUseItemTime(6) })
+        foreach (long used in new[] { SaveDataManager.ItemData.GetLastUseItemTime(0), SaveDataManager.FoodData.GetLastFoodItemTime(4), SaveDataManager.FoodData.GetLastFoodItemTime((int)DisplayItem.eContents.Pizza), SaveDataManager.ItemData.GetLastUseItemTime(6) })
             Assert.InRange(used, dayAgo - System.TimeSpan.TicksPerMinute, dayAgo);
 
         play.Restart();
