@@ -343,8 +343,8 @@ public class BearManager : Singleton<BearManager>, ManagerBase
 			// read back just after to shake the matching gauge.
 			if (
 				Singleton<BearStateManager>.Instance.GetInitFinished()
-				&& IsTimeLimitAttack()
 				&& Singleton<BearStateManager>.Instance.CurrentState() == BearState.CurrentBearState.Idle
+				&& IsTimeLimitAttack()
 				)
 			{
 				StartCoroutine(Singleton<BearAttackManager>.Instance.HugryAttack());

@@ -35,7 +35,7 @@ public class BearTouch : MonoBehaviour
         if (BearManager.isTachable == false) return;
 
         // Lifting the finger ends petting and puts the bear back in Idle.
-        if ( RoomManager.isLighting == true && Singleton<BearStateManager>.Instance.CurrentState() == BearState.CurrentBearState.Pet )
+        if ( Singleton<BearStateManager>.Instance.CurrentState() == BearState.CurrentBearState.Pet )
         {
             Singleton<BearStateManager>.Instance.ChangeState(BearState.CurrentBearState.Idle);
         }

@@ -722,9 +722,10 @@ public class GameUIManager : Singleton<GameUIManager>, ManagerBase
         sequence.Join(bearCrawObj.transform.rectTransform().DOPath(wayPath,1,PathType.CatmullRom,PathMode.Sidescroller2D).SetEase(Ease.Linear));
         sequence.Join(DOTween.To(()=> bearCrawImage.color, color => bearCrawImage.color = color,new Color(1,1,1,1), 1));
         // The icon grows from half size to full size during the 1-second path, then shrinks to 0
-        // over 0.25 seconds. The object is left in the scene at zero scale.
+        // over 0.25 seconds and is destroyed.
         sequence.Join(bearCrawObj.transform.rectTransform().DOScale(Vector2.one*0.5f,1).From());
         sequence.Append(bearCrawObj.transform.rectTransform().DOScale(Vector3.zero,0.25f));
+        sequence.OnComplete(() => Destroy(bearCrawObj));
         sequence.Play();
     }
 
@@ -815,15 +816,18 @@ public class GameUIManager : Singleton<GameUIManager>, ManagerBase
         
         if(destroyFingerOnClickButton!=null)
         {
-            // The listener is never removed. Each later click on that button calls Destroy on the
-            // pointer again and calls fireAction again.
-            destroyFingerOnClickButton.onClick.AddListener(() => {
+            // The listener removes itself, so later clicks on that button neither destroy the
+            // pointer again nor call fireAction again.
+            UnityEngine.Events.UnityAction onClick = null;
+            onClick = () => {
+                destroyFingerOnClickButton.onClick.RemoveListener(onClick);
                 Destroy(fingerPointer);
                 if(fireAction !=null)
                 {
                     fireAction();
                 }
-            });
+            };
+            destroyFingerOnClickButton.onClick.AddListener(onClick);
         }
 
         return fingerPointer;

@@ -51,6 +51,11 @@ public class MonitorLoader : MonoBehaviour
 		}
 	}
 
+	void OnDestroy ()
+	{
+		RemoteSettings.Updated -= new RemoteSettings.UpdatedEventHandler (RemoteSettingsUpdated);
+	}
+
 	IEnumerator LoadTexture(string url){
 		WWW texture = new WWW (url);
 		yield return texture;

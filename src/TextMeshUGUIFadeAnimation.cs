@@ -24,7 +24,7 @@ public class TextMeshUGUIFadeAnimation : MonoBehaviour
     private void FadeAnimation()
     {
         // A loop count of -1 repeats forever: alpha falls linearly to 0.25 over one second, then
-        // Yoyo brings it back.
+        // Yoyo brings it back. The link kills the tween when this object is destroyed.
         var seq = DOTween.ToAlpha(
             () => rect.color,
             color => rect.color = color,
@@ -32,6 +32,7 @@ public class TextMeshUGUIFadeAnimation : MonoBehaviour
             1.0f
         )
         .SetEase(Ease.Linear)
-        .SetLoops(-1, LoopType.Yoyo);
+        .SetLoops(-1, LoopType.Yoyo)
+        .SetLink(gameObject);
     }
 }

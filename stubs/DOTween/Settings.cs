@@ -1,5 +1,5 @@
 // Stand-in for DOTween's settings and control extensions (DG.Tweening.TweenSettingsExtensions,
-// TweenExtensions): ease, loops, delay, From, update type, callbacks, Play.
+// TweenExtensions): ease, loops, delay, update type, link, From, callbacks, Play.
 namespace DG.Tweening
 {
     public static class TweenSettingsExtensions
@@ -30,6 +30,13 @@ namespace DG.Tweening
         public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween
         {
             t.unscaled = isIndependentUpdate;
+            return t;
+        }
+
+        /// <summary>Kills the tween once the object is destroyed.</summary>
+        public static T SetLink<T>(this T t, UnityEngine.GameObject gameObject) where T : Tween
+        {
+            t.target = gameObject;
             return t;
         }
 

@@ -21,6 +21,8 @@ namespace UnityEngine.Events
 
         public void AddListener(UnityAction call) => listeners.Add(call);
 
+        public void RemoveListener(UnityAction call) => listeners.Remove(call);
+
         /// <summary>What a scene saves as an OnClick entry: a method of an object (the host adds these).</summary>
         public void AddPersistentListener(UnityAction call) => persistent.Add(call);
 
