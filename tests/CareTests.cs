@@ -215,8 +215,8 @@ public class CareTests
         Assert.Equal(f - BearManager.decreaseFeelByMinite, Feel, 4);
         Assert.Equal(e - BearManager.decreaseEatByMinite, Eat, 4);
         Assert.Equal(s + (light ? -1 : 1) * BearManager.decreaseSleepByMinite, Sleep, 4);
-        var animator = BearManager.Instance.bearAnimator;
-        Assert.Equal((hungry, yawn), (animator.GetBool("Hungry"), animator.GetBool("Yawn")));
+        var flags = BearManager.Instance.bearAnimator.Parameters.Where(p => p.Value is true).Select(p => p.Key).ToList();
+        Assert.Equal((hungry, yawn), (flags.Contains("Hungry"), flags.Contains("Yawn")));
     }
 
     [Fact]

@@ -76,7 +76,7 @@ public class DangerTests
         Assert.Contains("Change State To :Walk", output);
         Assert.True(UI.guardButton.gameObject.activeSelf);
         Assert.Equal(BearState.CurrentBearState.Idle, Singleton<BearStateManager>.Instance.CurrentState());
-        Assert.False(Singleton<BearManager>.Instance.bearAnimator.GetBool("Walk"));
+        Assert.DoesNotContain(Singleton<BearManager>.Instance.bearAnimator.Parameters, p => p.Key == "Walk" && p.Value is true);
         Assert.Equal(0f, Singleton<GameManager>.Instance.bear.transform.position.z, 1);
         Assert.Equal(PS.Default, Player);
         Assert.True(UI.buttons[0].interactable);

@@ -97,7 +97,6 @@ namespace UnityEngine
 
         public void SetBool(string name, bool value) => parameters[name] = value;
         public void SetBool(int id, bool value) => parameters[names.TryGetValue(id, out var n) ? n : id.ToString()] = value;
-        public bool GetBool(string name) => parameters.TryGetValue(name, out var v) && v is bool b && b;
         public void SetTrigger(string name) => parameters[name] = "trigger";
 
         /// <summary>The parameters as set, for the host's `show`.</summary>
