@@ -3,7 +3,7 @@ using UnityEngine;
 public class AdManager : Singleton<AdManager>, ManagerBase
 {
     private bool isInitFinished = false;
-    private bool isHayzapInit = false;
+    private bool isHeyzapInit = false;
     /// <summary>
     /// Starts with an empty delegate, so raising it with no subscribers does nothing instead of
     /// throwing.
@@ -76,14 +76,14 @@ public class AdManager : Singleton<AdManager>, ManagerBase
     {
         // Guards against starting the SDK twice; DestroyBanner clears this flag, so a later Init
         // would start it again.
-        if (!isHayzapInit)
+        if (!isHeyzapInit)
         {
             Heyzap.HeyzapAds.Start("YOUR_HEYZAP_PUBLISHER_ID", Heyzap.HeyzapAds.FLAG_NO_OPTIONS);
             Heyzap.HZIncentivizedAd.Fetch();
             // The listener is set right after the first rewarded fetch, so fetch results reach the
             // logging handler.
             Heyzap.HZIncentivizedAd.SetDisplayListener(listener);
-            isHayzapInit = true;
+            isHeyzapInit = true;
             Debug.Log("Hayzap init finished");
             Heyzap.HZInterstitialAd.Fetch();
         }
@@ -167,7 +167,7 @@ public class AdManager : Singleton<AdManager>, ManagerBase
         Heyzap.HZBannerAd.Destroy();
         // Clears both flags, so GetInitFinished reports false after quitting.
         isInitFinished = false;
-        isHayzapInit = false;
+        isHeyzapInit = false;
     }
 
     /// <summary>

@@ -26,7 +26,7 @@ public class BearAttackManager : Singleton<BearAttackManager>,ManagerBase
     /// </summary>
     public static float stopPosition;
     /// <summary>
-    /// Order must match the bearAttck indices and the range in Attack, which picks only the first
+    /// Order must match the bearAttack indices and the range in Attack, which picks only the first
     /// three values. Max is the array size.
     /// </summary>
     public enum BearAttack
@@ -75,7 +75,7 @@ public class BearAttackManager : Singleton<BearAttackManager>,ManagerBase
     /// Maps each BearAttack to its animation state. Init fills it, so Attack must not run before
     /// Init.
     /// </summary>
-    BearState.CurrentBearState[] bearAttck = new BearState.CurrentBearState[(int)BearAttack.Max];
+    BearState.CurrentBearState[] bearAttack = new BearState.CurrentBearState[(int)BearAttack.Max];
 
     /// <summary>
     /// Attack sets this false when it starts and true only after every attack finishes; callers
@@ -440,10 +440,10 @@ public class BearAttackManager : Singleton<BearAttackManager>,ManagerBase
     /// </summary>
     public void Init()
     {
-        bearAttck[(int)BearAttack.RightHandAttack] = BearState.CurrentBearState.RightHandAttack;
-        bearAttck[(int)BearAttack.LeftHandAttack] = BearState.CurrentBearState.LeftHandAttack;
-        bearAttck[(int)BearAttack.BiteAttack] = BearState.CurrentBearState.BiteAttack;
-        bearAttck[(int)BearAttack.BiteOffAttack] = BearState.CurrentBearState.BiteOffAttack;
+        bearAttack[(int)BearAttack.RightHandAttack] = BearState.CurrentBearState.RightHandAttack;
+        bearAttack[(int)BearAttack.LeftHandAttack] = BearState.CurrentBearState.LeftHandAttack;
+        bearAttack[(int)BearAttack.BiteAttack] = BearState.CurrentBearState.BiteAttack;
+        bearAttack[(int)BearAttack.BiteOffAttack] = BearState.CurrentBearState.BiteOffAttack;
         
         if (Singleton<PlayerStateMangaer>.Instance.CurrentState() !=
             PlayerState.CurrentPlayerState.BeInHospital &&
@@ -512,10 +512,10 @@ public class BearAttackManager : Singleton<BearAttackManager>,ManagerBase
             int attackType = Random.Range((int)BearAttack.RightHandAttack, (int)BearAttack.BiteAttack + 1);
 
 //          ランダムで噛みつきまたは攻撃、または咆哮
-            float Threat = Random.Range(0, 1.0f);
+            float threat = Random.Range(0, 1.0f);
 
             // A 30% chance of a bark and camera shake before the attack.
-            if (Threat < barkInAction)
+            if (threat < barkInAction)
             {
                 StartCoroutine(Singleton<BearStateManager>.Instance.PlayAnimationWithStateChange(BearState.CurrentBearState.Threat));
                 SoundManager.Instance.PlaySE(SoundManager.SE.Bark);
@@ -608,7 +608,7 @@ public class BearAttackManager : Singleton<BearAttackManager>,ManagerBase
         StartCoroutine(Singleton<BearStateManager>.Instance.PlayAnimationWithStateChange(BearState.CurrentBearState.Run));
         while(BearStateManager.isAnimationPlaying)
             yield return null;
-        StartCoroutine(Singleton<BearStateManager>.Instance.PlayAnimationWithStateChange( bearAttck[(int)attack]));
+        StartCoroutine(Singleton<BearStateManager>.Instance.PlayAnimationWithStateChange( bearAttack[(int)attack]));
         while(BearStateManager.isAnimationPlaying)
             yield return null;
         

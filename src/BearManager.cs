@@ -333,8 +333,8 @@ public class BearManager : Singleton<BearManager>, ManagerBase
 			SaveDataManager.BearData.AddCurrentEat(-BearManager.decreaseEatByMinite);
 
 
-			int isLighting = RoomManager.isLighting ? -1 : 1;
-			SaveDataManager.BearData.AddCurrentSleep(isLighting * BearManager.decreaseSleepByMinite);
+			int sleepSign = RoomManager.isLighting ? -1 : 1;
+			SaveDataManager.BearData.AddCurrentSleep(sleepSign * BearManager.decreaseSleepByMinite);
 			SwitchIdleAction();
 			SetCurrentParams();
 
@@ -402,8 +402,8 @@ public class BearManager : Singleton<BearManager>, ManagerBase
 	{
 		SaveDataManager.BearData.AddCurrentFriendShip(friendPoints);
 
-		float dirFriendShip = SaveDataManager.BearData.GetCurrentFriendShip();
-        bearParams.friendship = dirFriendShip;
+		float currentFriendShip = SaveDataManager.BearData.GetCurrentFriendShip();
+        bearParams.friendship = currentFriendShip;
 		Singleton<GameUIManager>.Instance.SetFriendShip();
         
 		SoundManager.Instance.PlaySE(SoundManager.SE.FriendShipCollect);
@@ -414,7 +414,7 @@ public class BearManager : Singleton<BearManager>, ManagerBase
 		
 		// The ending fires only once: the completed flag is set right after the timeline starts,
 		// so later friendship gains skip this block.
-		if (dirFriendShip >= BearManager.maxFriendShipValue && !SaveDataManager.CommonData.GetCompleteGame())
+		if (currentFriendShip >= BearManager.maxFriendShipValue && !SaveDataManager.CommonData.GetCompleteGame())
 		{
 			StartCoroutine(Singleton<GameManager>.Instance.PlayCompleteTimeline());
             SaveDataManager.CommonData.SetCompleteGame(true);
@@ -424,7 +424,7 @@ public class BearManager : Singleton<BearManager>, ManagerBase
 
 		// unlockFriendShip is on a 0..100 scale, hence the ×100. AddNewOwnToys runs only on first
 		// unlock, while AddOwnToys runs on every gain past the threshold.
-		if (dirFriendShip * 100 >= Singleton<ItemManager>.Instance.unlockItems[(int)ItemManager.ItemID.Item02].unlockFriendShip)
+		if (currentFriendShip * 100 >= Singleton<ItemManager>.Instance.unlockItems[(int)ItemManager.ItemID.Item02].unlockFriendShip)
 		{
 			if (!Singleton<ItemManager>.Instance.HasItem(ItemManager.ItemID.Item02))
 			{
@@ -432,7 +432,7 @@ public class BearManager : Singleton<BearManager>, ManagerBase
 			}
 			SaveDataManager.ItemData.AddOwnToys((int)ItemManager.ItemID.Item02);
 		}
-		if (dirFriendShip * 100 >= Singleton<ItemManager>.Instance.unlockItems[(int)ItemManager.ItemID.Item03].unlockFriendShip)
+		if (currentFriendShip * 100 >= Singleton<ItemManager>.Instance.unlockItems[(int)ItemManager.ItemID.Item03].unlockFriendShip)
 		{
 			if (!Singleton<ItemManager>.Instance.HasItem(ItemManager.ItemID.Item03))
 			{
@@ -441,7 +441,7 @@ public class BearManager : Singleton<BearManager>, ManagerBase
 			SaveDataManager.ItemData.AddOwnToys((int)ItemManager.ItemID.Item03);
 		}
 
-		if (dirFriendShip <= BearManager.maxFriendShipValue && !SaveDataManager.CommonData.GetCompleteGame())
+		if (currentFriendShip <= BearManager.maxFriendShipValue && !SaveDataManager.CommonData.GetCompleteGame())
 		{
 			AnalyticsManager.FriendShip();
 		}

@@ -70,9 +70,9 @@ public class FoodManager : Singleton<FoodManager>, ManagerBase
 	public float GetFoodItemPastTime(FoodID foodID)
 	{
 		long dateTimeTicks = System.DateTime.Now.Ticks;
-		long lastVisitTime = SaveDataManager.FoodData.GetLastFoodItemTime((int)foodID);
+		long lastFoodItemTime = SaveDataManager.FoodData.GetLastFoodItemTime((int)foodID);
 		// Whole seconds since this food was last given, computed from 100 ns ticks.
-		float pastTime = (dateTimeTicks - lastVisitTime) / 10000000;
+		float pastTime = (dateTimeTicks - lastFoodItemTime) / 10000000;
 
 		return pastTime;
 	}

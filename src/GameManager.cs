@@ -27,7 +27,7 @@ public class GameManager : Singleton<GameManager>, ManagerBase
     public void Init()
     {
 
-        GameObject bearcObj = Singleton<GameDataManager>.Instance.GetCharcterObject("Bear");
+        GameObject bearPrefab = Singleton<GameDataManager>.Instance.GetCharcterObject("Bear");
 
         // Any bear from an earlier Init is destroyed first, so calling Init again leaves only one
         // bear in the scene.
@@ -37,8 +37,8 @@ public class GameManager : Singleton<GameManager>, ManagerBase
         }
 
 
-        GameObject gameObject = Instantiate(bearcObj);
-        bear = gameObject.GetComponent<Bear>();
+        GameObject bearObject = Instantiate(bearPrefab);
+        bear = bearObject.GetComponent<Bear>();
 
 
 
@@ -97,10 +97,10 @@ public class GameManager : Singleton<GameManager>, ManagerBase
 
     public void CheckInHospital()
     {
-        int currentLie = SaveDataManager.PlayerData.GetCurrentLife();
+        int currentLife = SaveDataManager.PlayerData.GetCurrentLife();
         // Hospital is entered only when life has dropped to zero or below; otherwise nothing
         // changes.
-        if (currentLie <= 0)
+        if (currentLife <= 0)
         {
 
             BearManager.isTachable = false;

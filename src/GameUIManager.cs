@@ -311,9 +311,9 @@ public class GameUIManager : Singleton<GameUIManager>, ManagerBase
         // The loop index doubles as the ItemID and as the slot in timeLockBars, timeLockTimes and
         // timeLockIcons. Those arrays must be at least as long as timeSpanByItems and follow the
         // same order.
-        for (int mM_I = 0; mM_I < Singleton<ItemManager>.Instance.timeSpanByItems.Length; mM_I++)
+        for (int i = 0; i < Singleton<ItemManager>.Instance.timeSpanByItems.Length; i++)
         {
-            ItemManager.ItemID itemID = (ItemManager.ItemID)mM_I;
+            ItemManager.ItemID itemID = (ItemManager.ItemID)i;
             
             // 持っているかどうか
             int[] ownItemIds = SaveDataManager.ItemData.GetOwnToys();
@@ -321,23 +321,23 @@ public class GameUIManager : Singleton<GameUIManager>, ManagerBase
             // Ownership is checked by ID value, so duplicate IDs in the owned list make no
             // difference. A toy that is not owned skips the cooldown and shows the not-unlocked
             // title in place of a time.
-            if(System.Array.IndexOf(ownItemIds,mM_I) >= 0 ){
+            if(System.Array.IndexOf(ownItemIds,i) >= 0 ){
                 // An owned toy unlocks only after strictly more time has passed than its cooldown
                 // span. At exactly the span it still shows 00:00 with the lock bar.
                 if(Singleton<ItemManager>.Instance.GetItemPastTime(itemID) > Singleton<ItemManager>.Instance.GetTimeSpanByItem(itemID))
                 {
-                    timeLockBars[mM_I].SetActive(false);
+                    timeLockBars[i].SetActive(false);
                 }else{
-                    timeLockBars[mM_I].SetActive(true);
+                    timeLockBars[i].SetActive(true);
                     // Remaining cooldown in seconds is span minus elapsed time. Only minutes and
                     // seconds are printed, so a remainder of 3725 seconds shows 02:05 and the hour
                     // is dropped.
                     var ts = System.TimeSpan.FromSeconds(Singleton<ItemManager>.Instance.GetTimeSpanByItem(itemID) - Singleton<ItemManager>.Instance.GetItemPastTime(itemID));
-                    timeLockTimes[mM_I].text = string.Format("{0:d2}:{1:d2}",ts.Minutes,ts.Seconds);
+                    timeLockTimes[i].text = string.Format("{0:d2}:{1:d2}",ts.Minutes,ts.Seconds);
                 }
             }else{
-                timeLockIcons[mM_I].SetActive(false); 
-                timeLockTimes[mM_I].text = I2.Loc.ScriptLocalization.Get("NotUnlockedTitle"); 
+                timeLockIcons[i].SetActive(false); 
+                timeLockTimes[i].text = I2.Loc.ScriptLocalization.Get("NotUnlockedTitle"); 
             }
         }
     }
@@ -378,16 +378,16 @@ public class GameUIManager : Singleton<GameUIManager>, ManagerBase
         // The index is cast to FoodID and used for both food arrays, so their order and length
         // must match timeSpanByFoods. Foods have no ownership check; every entry is always treated
         // as available or on cooldown.
-        for (int mM_I = 0; mM_I < Singleton<FoodManager>.Instance.timeSpanByFoods.Length; mM_I++)
+        for (int i = 0; i < Singleton<FoodManager>.Instance.timeSpanByFoods.Length; i++)
         {
-            FoodManager.FoodID foodID = (FoodManager.FoodID)mM_I;
+            FoodManager.FoodID foodID = (FoodManager.FoodID)i;
             if(Singleton<FoodManager>.Instance.GetFoodItemPastTime(foodID) > Singleton<FoodManager>.Instance.GetTimeSpanByFood(foodID))
             {
-                foodTimeLockBars[mM_I].SetActive(false);
+                foodTimeLockBars[i].SetActive(false);
             }else{
-                foodTimeLockBars[mM_I].SetActive(true);
+                foodTimeLockBars[i].SetActive(true);
                 var ts = System.TimeSpan.FromSeconds(Singleton<FoodManager>.Instance.GetTimeSpanByFood(foodID) - Singleton<FoodManager>.Instance.GetFoodItemPastTime(foodID));
-                foodTimeLockTimes[mM_I].text = string.Format("{0:d2}:{1:d2}",ts.Minutes,ts.Seconds);
+                foodTimeLockTimes[i].text = string.Format("{0:d2}:{1:d2}",ts.Minutes,ts.Seconds);
             }
         }
     }
@@ -564,11 +564,11 @@ public class GameUIManager : Singleton<GameUIManager>, ManagerBase
     {
         // Four is the number of room items, and it matches the cleanUpPoints array size. Showing a
         // point needs that room item to be destroyed; hiding applies to all four regardless.
-        for (int mM_I = 0; mM_I < 4; mM_I++)
+        for (int i = 0; i < 4; i++)
         {
-            if(RoomManager.isDestroyRoom[mM_I]||!isActive)
+            if(RoomManager.isDestroyRoom[i]||!isActive)
             {
-                Singleton<GameUIManager>.Instance.SetCleanUpPoints((RoomManager.RoomItems)mM_I,isActive);
+                Singleton<GameUIManager>.Instance.SetCleanUpPoints((RoomManager.RoomItems)i,isActive);
             }
         }
     }
@@ -753,13 +753,13 @@ public class GameUIManager : Singleton<GameUIManager>, ManagerBase
         sequence.Join(DOTween.To(()=> bearCrawImage.color, color => bearCrawImage.color = color,new Color(1,1,1,1), 1));
         sequence.Join(bearCrawObj.transform.rectTransform().DOScale(Vector2.one*0.5f,animTime).From());
         sequence.OnComplete(() => {
-            DestoyBearCraw(bearCrawObj);
+            DestroyBearCraw(bearCrawObj);
         });
 
         sequence.Play();
     }
 
-    void DestoyBearCraw(GameObject bearCrawObj)
+    void DestroyBearCraw(GameObject bearCrawObj)
     {
         // During the tutorial step after Done2, the claw is kept and passed to WaitForBlock
         // instead of being destroyed. A pointer also shows the player the guard button.
@@ -921,12 +921,12 @@ public class GameUIManager : Singleton<GameUIManager>, ManagerBase
         }
 
         // 各アイテム用バッヂ
-        for (int mM_I = 0; mM_I < 7; mM_I++)
+        for (int i = 0; i < 7; i++)
         {
-            if(System.Array.IndexOf(newItemIDs,mM_I) >= 0 ){
-                newItemBudges[mM_I].SetActive(true);
+            if(System.Array.IndexOf(newItemIDs,i) >= 0 ){
+                newItemBudges[i].SetActive(true);
             }else{
-                newItemBudges[mM_I].SetActive(false);
+                newItemBudges[i].SetActive(false);
             }
         }
     }

@@ -28,7 +28,7 @@ public class LifeManager : Singleton<LifeManager>, ManagerBase {
         }
         livesTimer = SetRecoverLife();
         StartCoroutine(livesTimer);
-        RefleshBloodScreen();
+        RefreshBloodScreen();
     }
 
     public void InitFinished()
@@ -161,7 +161,7 @@ public class LifeManager : Singleton<LifeManager>, ManagerBase {
                 Singleton<TutorialManager>.Instance.NextStep();
             }
 
-            RefleshBloodScreen();
+            RefreshBloodScreen();
         }
         else
         {
@@ -183,11 +183,11 @@ public class LifeManager : Singleton<LifeManager>, ManagerBase {
             yield return new WaitForSeconds(timeForRecoverLife);
             RecoverLife();
             Singleton<GameUIManager>.Instance.SetPlayerLife();
-            RefleshBloodScreen();
+            RefreshBloodScreen();
         }
     }
 
-    void RefleshBloodScreen()
+    void RefreshBloodScreen()
     {
         // Blood overlay scales with missing life, from 0 at full to 0.5 at zero life, e.g. 40 life
         // gives 0.3.

@@ -94,17 +94,17 @@ public class RewardManager : Singleton<RewardManager>, ManagerBase
         {
             yield return new WaitForSeconds(waitForGenerateItemTime);
 
-            var aikit = SaveDataManager.PlayerData.GetCurrentAidKit();
+            var aidKitNum = SaveDataManager.PlayerData.GetCurrentAidKit();
             var bearSleeping = SaveDataManager.BearData.GetCurrentSleep();
 
             //Bear通常状態以外、報酬アイテム生成中は新しく生成しない
-            var curerntState = BearStateManager.Instance.CurrentState();
+            var currentState = BearStateManager.Instance.CurrentState();
             // Only one reward item is on the floor at a time. isSettleItem stays true until Init
             // clears it after a reward.
-            if (!isSettleItem && curerntState == BearState.CurrentBearState.Idle)
+            if (!isSettleItem && currentState == BearState.CurrentBearState.Idle)
             {
                 //報酬アイテム：数が少ない場合は補充を優先する
-                if (aikit < minAidKitForReward)
+                if (aidKitNum < minAidKitForReward)
                 {
                     SettleAidKit();
                 }

@@ -142,7 +142,7 @@ public class RoomManager : Singleton<RoomManager>, ManagerBase
 
         SaveDataManager.RoomData.SetLastCleanUpTime();
 
-        float cocofrinSize = 50;
+        float startScale = 50;
         // RoomBase is cleaned by swapping its material in place. Other items are destroyed and
         // respawned from their undamaged prefabs, scaling in from 50 times their size, or 0.25
         // times for the Sofa.
@@ -153,16 +153,16 @@ public class RoomManager : Singleton<RoomManager>, ManagerBase
                 isDestroyRoom[(int)roomItem] = false;
                 break;
             case RoomItems.Sofa:
-                cocofrinSize = 0.25f;
+                startScale = 0.25f;
                 Destroy(roomItems[(int)roomItem]);
                 roomItems[(int)roomItem] = Instantiate(obj);
-                roomItems[(int)roomItem].transform.DOScale(Vector3.one * cocofrinSize, 0.25f).From().SetEase(Ease.OutQuad);
+                roomItems[(int)roomItem].transform.DOScale(Vector3.one * startScale, 0.25f).From().SetEase(Ease.OutQuad);
                 isDestroyRoom[(int)roomItem] = false;
                 break;
             default:
                 Destroy(roomItems[(int)roomItem]);
                 roomItems[(int)roomItem] = Instantiate(obj);
-                roomItems[(int)roomItem].transform.DOScale(Vector3.one * cocofrinSize, 0.25f).From().SetEase(Ease.OutQuad);
+                roomItems[(int)roomItem].transform.DOScale(Vector3.one * startScale, 0.25f).From().SetEase(Ease.OutQuad);
                 isDestroyRoom[(int)roomItem] = false;
                 break;
         }
