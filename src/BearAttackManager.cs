@@ -91,7 +91,7 @@ public class BearAttackManager : Singleton<BearAttackManager>,ManagerBase
     {
         Singleton<PlayerStateMangaer>.Instance.ChangeState(PlayerState.CurrentPlayerState.GetAttack);
 
-        if (Singleton<GameManager>.Instance.bear.petParams.friendship < 1)
+        if (Singleton<GameManager>.Instance.bear.petParams.friendship < BearManager.maxFriendShipValue)
         {
             Singleton<GameUIManager>.Instance.UIActive(false, true, true);
             Singleton<GameUIManager>.Instance.SetAllCleanUpPoints(false);
@@ -148,12 +148,12 @@ public class BearAttackManager : Singleton<BearAttackManager>,ManagerBase
     {
         Singleton<PlayerStateMangaer>.Instance.ChangeState(PlayerState.CurrentPlayerState.GetAttack);
 
-        if (Singleton<GameManager>.Instance.bear.petParams.friendship < 1)
+        if (Singleton<GameManager>.Instance.bear.petParams.friendship < BearManager.maxFriendShipValue)
         {
             Singleton<GameUIManager>.Instance.UIActive(false, true, true);
             Singleton<GameUIManager>.Instance.SetAllCleanUpPoints(false);
             StartCoroutine(Singleton<BearStateManager>.Instance.PlayAnimationWithStateChange(BearState.CurrentBearState.Standing));
-            yield return new WaitForSeconds(1.5f);
+            yield return new WaitForSeconds(BearManager.standingTime);
             while (BearStateManager.isAnimationPlaying)
                 yield return null;
             StartCoroutine(Singleton<BearStateManager>.Instance.PlayAnimationWithStateChange(BearState.CurrentBearState.StandingBark));
@@ -209,7 +209,7 @@ public class BearAttackManager : Singleton<BearAttackManager>,ManagerBase
         Singleton<GameUIManager>.Instance.UIActive(false, true, true);
         Singleton<GameUIManager>.Instance.SetAllCleanUpPoints(false);
         StartCoroutine(Singleton<BearStateManager>.Instance.PlayAnimationWithStateChange(BearState.CurrentBearState.Standing));
-        yield return new WaitForSeconds(1.5f);
+        yield return new WaitForSeconds(BearManager.standingTime);
         while (BearStateManager.isAnimationPlaying)
             yield return null;
         StartCoroutine(Singleton<BearStateManager>.Instance.PlayAnimationWithStateChange(BearState.CurrentBearState.StandingBark));
@@ -231,7 +231,7 @@ public class BearAttackManager : Singleton<BearAttackManager>,ManagerBase
         
         SoundManager.Instance.PlaySE(SoundManager.SE.Attack);
         // 100 empties a full life bar. The blood values match the death path in GetAttackDamage.
-        Singleton<LifeManager>.Instance.ReduceLife(100);
+        Singleton<LifeManager>.Instance.ReduceLife(LifeManager.maxLifes);
         BleedBehavior.BloodAmount = 0.7f;
         BleedBehavior.minBloodAmount = 0.5f;
 
@@ -245,7 +245,7 @@ public class BearAttackManager : Singleton<BearAttackManager>,ManagerBase
     {
         Singleton<PlayerStateMangaer>.Instance.ChangeState(PlayerState.CurrentPlayerState.GetAttack);
 
-        if (Singleton<GameManager>.Instance.bear.petParams.friendship >= 1)
+        if (Singleton<GameManager>.Instance.bear.petParams.friendship >= BearManager.maxFriendShipValue)
         {
             Singleton<GameUIManager>.Instance.UIActive(false, false, true);
             Singleton<GameUIManager>.Instance.SetAllCleanUpPoints(false);
@@ -292,7 +292,7 @@ public class BearAttackManager : Singleton<BearAttackManager>,ManagerBase
     {
         Singleton<PlayerStateMangaer>.Instance.ChangeState(PlayerState.CurrentPlayerState.GetAttack);
 
-        if (Singleton<GameManager>.Instance.bear.petParams.friendship < 1)
+        if (Singleton<GameManager>.Instance.bear.petParams.friendship < BearManager.maxFriendShipValue)
         {
             Singleton<GameUIManager>.Instance.UIActive(false,true,true);
             Singleton<GameUIManager>.Instance.SetAllCleanUpPoints(false);
@@ -338,7 +338,7 @@ public class BearAttackManager : Singleton<BearAttackManager>,ManagerBase
     public IEnumerator SleepyAttack()
     {
         Singleton<PlayerStateMangaer>.Instance.ChangeState(PlayerState.CurrentPlayerState.GetAttack);
-        if (Singleton<GameManager>.Instance.bear.petParams.friendship < 1 )
+        if (Singleton<GameManager>.Instance.bear.petParams.friendship < BearManager.maxFriendShipValue)
         {
             Singleton<GameUIManager>.Instance.UIActive(false, true, true);
             Singleton<GameUIManager>.Instance.SetAllCleanUpPoints(false);
@@ -617,15 +617,15 @@ public class BearAttackManager : Singleton<BearAttackManager>,ManagerBase
 
     public void GetLeftHandAttackDamage()
     {
-        GetAttackDamage(55);
+        GetAttackDamage(BearManager.leftHandAttackDamage);
     }
     public void GetRightHandAttackDamage()
     {
-        GetAttackDamage(45);
+        GetAttackDamage(BearManager.rightHandAttackDamage);
     }
     public void GetBiteAttackDamage()
     {
-        GetAttackDamage(35);
+        GetAttackDamage(BearManager.biteAttackDamage);
     }
     
     /// <summary>

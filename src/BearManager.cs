@@ -138,7 +138,7 @@ public class BearManager : Singleton<BearManager>, ManagerBase
 	/// </summary>
 	public bool IsComeBackDeath()
 	{
-		if (Singleton<GameManager>.Instance.bear.petParams.friendship >= 1f)
+		if (Singleton<GameManager>.Instance.bear.petParams.friendship >= BearManager.maxFriendShipValue)
 		{
 			return false;
 		}
@@ -164,7 +164,7 @@ public class BearManager : Singleton<BearManager>, ManagerBase
 	/// </summary>
 	public bool IsComeBackAttack()
 	{
-		if (Singleton<GameManager>.Instance.bear.petParams.friendship >= 1f)
+		if (Singleton<GameManager>.Instance.bear.petParams.friendship >= BearManager.maxFriendShipValue)
 		{
 			return false;
 		}
@@ -184,7 +184,7 @@ public class BearManager : Singleton<BearManager>, ManagerBase
 
 	public bool IsFeelAttack()
 	{
-		if (Singleton<GameManager>.Instance.bear.petParams.friendship >= 1f)
+		if (Singleton<GameManager>.Instance.bear.petParams.friendship >= BearManager.maxFriendShipValue)
 		{
 			return false;
 		}
@@ -205,7 +205,7 @@ public class BearManager : Singleton<BearManager>, ManagerBase
 	/// </summary>
 	public bool IsTimeLimitAttack()
 	{
-		if (Singleton<GameManager>.Instance.bear.petParams.friendship >= 1f)
+		if (Singleton<GameManager>.Instance.bear.petParams.friendship >= BearManager.maxFriendShipValue)
 		{
 			return false;
 		}
@@ -505,7 +505,7 @@ public class BearManager : Singleton<BearManager>, ManagerBase
 				Singleton<BearStateManager>.Instance.ChangeState(BearState.CurrentBearState.Sleep);
 				if (SaveDataManager.CommonData.GetTutorialFinished())
 				{
-					StartCoroutine(Singleton<GameManager>.Instance.WaitForInterstitialAd(5f));
+					StartCoroutine(Singleton<GameManager>.Instance.WaitForInterstitialAd(RewardManager.waitForInterstitialTime));
 				}
 			}
 		}

@@ -70,7 +70,7 @@ public class BearStateManager : Singleton<BearStateManager>, ManagerBase
     void Eat_Enter()
     {
         animatorHash = Animator.StringToHash("Eat");
-        StartCoroutine(Singleton<GameUIManager>.Instance.UILock(2.5f));
+        StartCoroutine(Singleton<GameUIManager>.Instance.UILock(BearManager.eatingTimeSpan));
         eatingTime = Time.time;
         // Returns to Idle once the Eat clip ends, which also triggers Eat_Exit and its rewards.
         StartCoroutine(Singleton<BearStateManager>.Instance.PlayAnimationAndStateChange(animatorHash, BearState.CurrentBearState.Idle));
@@ -80,7 +80,7 @@ public class BearStateManager : Singleton<BearStateManager>, ManagerBase
     {
         // Destroys the food 2.5 s after entering, matching the UI lock; Destroy runs again every
         // frame after that until the state changes.
-        if(Time.time - eatingTime >= 2.5f)
+        if(Time.time - eatingTime >= BearManager.eatingTimeSpan)
         {
             Destroy(Singleton<FoodManager>.Instance.food);
         }
@@ -117,7 +117,7 @@ public class BearStateManager : Singleton<BearStateManager>, ManagerBase
         Debug.Log("Enter Growl " + animatorHash);
         // With friendship below 1 no coroutine is started, so the bear stays in Growl until
         // something else changes state.
-        if (Singleton<GameManager>.Instance.bear.petParams.friendship >= 1)
+        if (Singleton<GameManager>.Instance.bear.petParams.friendship >= BearManager.maxFriendShipValue)
         {
             StartCoroutine(Singleton<BearStateManager>.Instance.PlayAnimationAndStateChange(animatorHash, BearState.CurrentBearState.Idle));
         }
@@ -338,7 +338,7 @@ public class BearStateManager : Singleton<BearStateManager>, ManagerBase
     {
         // After 3.5 s of sleeping advances the tutorial; it calls NextStep every frame until
         // currentDoneSteps reaches 7.
-        if(Time.time - sleepTransitionTime > 3.5f)
+        if(Time.time - sleepTransitionTime > BearManager.sleepTimeSpan)
         {
             if (!Singleton<TutorialManager>.Instance.IsFinishedTutorial())
             {

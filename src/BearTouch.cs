@@ -42,7 +42,7 @@ public class BearTouch : MonoBehaviour
         
         // Shorter than 0.2 s counts as a tap, e.g. down at 3.00 and up at 3.15. The Pet check
         // above runs first, so a tap that ends petting can also qualify here.
-        if ( ( Time.time - tapStartTime < 0.2f) && ( Singleton<BearStateManager>.Instance.CurrentState() == BearState.CurrentBearState.Idle ) && ( Singleton<PlayerStateMangaer>.Instance.CurrentState() == PlayerState.CurrentPlayerState.Default ) && TutorialManager.Instance.IsFinishedTutorial() )
+        if ( ( Time.time - tapStartTime < BearManager.attackTapTime) && ( Singleton<BearStateManager>.Instance.CurrentState() == BearState.CurrentBearState.Idle ) && ( Singleton<PlayerStateMangaer>.Instance.CurrentState() == PlayerState.CurrentPlayerState.Default ) && TutorialManager.Instance.IsFinishedTutorial() )
         {
             Debug.Log("Bear Take Damage");
             Debug.Log("Bear CurrentState : " + Singleton<BearStateManager>.Instance.CurrentState());

@@ -105,7 +105,7 @@ public class GameDebugger : Singleton<GameDebugger>
     public void RecoverLives()
     {
         // Adds 100 lives, then refreshes the life display to match.
-        Singleton<LifeManager>.Instance.AddLife(100);
+        Singleton<LifeManager>.Instance.AddLife(LifeManager.maxLifes);
         Singleton<GameUIManager>.Instance.SetPlayerLife();
     }
 

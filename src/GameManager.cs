@@ -207,7 +207,7 @@ public class GameManager : Singleton<GameManager>, ManagerBase
     {
         // Life goes back to 100 and feel, eat and sleep to 0.21, just above the 0.2 threshold that
         // the reminder methods check.
-        SaveDataManager.PlayerData.SetCurrentLife(100);
+        SaveDataManager.PlayerData.SetCurrentLife(LifeManager.maxLifes);
 
         SaveDataManager.BearData.SetCurrentFeel(0.21f);
         SaveDataManager.BearData.SetCurrentEat(0.21f);

@@ -437,7 +437,7 @@ public class GameUIManager : Singleton<GameUIManager>, ManagerBase
                 // Checkout happens once at least 7200 seconds have passed since admission. The
                 // countdown text is refreshed only while still inside that window, so it never
                 // shows a negative time.
-                if(Singleton<LifeManager>.Instance.GetInHospitalPastTime() >= 7200f){
+                if(Singleton<LifeManager>.Instance.GetInHospitalPastTime() >= LifeManager.inHospitalSpanTime){
                     CheckOutHospital();
                 }else{
                     SetInHospitalTime();
@@ -453,7 +453,7 @@ public class GameUIManager : Singleton<GameUIManager>, ManagerBase
         // Remaining stay is a fixed 7200-second (two-hour) hospital period minus the time already
         // spent; with 4500 seconds passed it shows 00:45:00. This format has no day field, so it
         // depends on the remainder staying under 24 hours.
-        var ts = System.TimeSpan.FromSeconds(7200f - Singleton<LifeManager>.Instance.GetInHospitalPastTime());
+        var ts = System.TimeSpan.FromSeconds(LifeManager.inHospitalSpanTime - Singleton<LifeManager>.Instance.GetInHospitalPastTime());
         inHospitalTime.text = string.Format("{0:d2}:{1:d2}:{2:d2}",ts.Hours,ts.Minutes,ts.Seconds);
     }
     

@@ -125,8 +125,8 @@ public class RewardManager : Singleton<RewardManager>, ManagerBase
     {
         switch (adTag)
         {
-            case "Items iOS":
-            case "Items Android":
+            case AdManager.tagItemiOS:
+            case AdManager.tagItemAndroid:
                 // isAidKit and isEnergyCan tell the two item rewards apart, since both use the
                 // same "Items" ad tag.
                 if (isAidKit)
@@ -140,13 +140,13 @@ public class RewardManager : Singleton<RewardManager>, ManagerBase
                     AnalyticsManager.GetRewardItem("EnergyCan");
                 }
                 break;
-            case "Revive iOS":
-            case "Revive Android":
+            case AdManager.tagReviveiOS:
+            case AdManager.tagReviveAndroid:
                 Revive();
                 AnalyticsManager.Revive();
                 break;
-            case "Hospital iOS":
-            case "Hospital Android":
+            case AdManager.tagHospitaliOS:
+            case AdManager.tagHospitalAndroid:
                 CheckOutHospital();
                 AnalyticsManager.CheckOutHospital();
                 break;
@@ -167,7 +167,7 @@ public class RewardManager : Singleton<RewardManager>, ManagerBase
         {
             StopCoroutine(rewardTimer);
         }
-        AdManager.Instance.ShowRewardVideoAd("Hospital Android");
+        AdManager.Instance.ShowRewardVideoAd(AdManager.tagHospitalAndroid);
     }
     public void CheckOutHospital()
     {
@@ -187,7 +187,7 @@ public class RewardManager : Singleton<RewardManager>, ManagerBase
 
 
         SoundManager.Instance.PauseMusic();
-        AdManager.Instance.ShowRewardVideoAd("Revive Android");
+        AdManager.Instance.ShowRewardVideoAd(AdManager.tagReviveAndroid);
     }
     public void Revive()
     {
@@ -209,7 +209,7 @@ public class RewardManager : Singleton<RewardManager>, ManagerBase
             StopCoroutine(rewardTimer);
         }
         SoundManager.Instance.PauseMusic();
-        AdManager.Instance.ShowRewardVideoAd("Items Android");
+        AdManager.Instance.ShowRewardVideoAd(AdManager.tagItemAndroid);
     }
 
     //クマの体力を追加する
@@ -223,7 +223,7 @@ public class RewardManager : Singleton<RewardManager>, ManagerBase
             StopCoroutine(rewardTimer);
         }
         SoundManager.Instance.PauseMusic();
-        AdManager.Instance.ShowRewardVideoAd("Items Android");
+        AdManager.Instance.ShowRewardVideoAd(AdManager.tagItemAndroid);
     }
     #endregion 広告表示
 

@@ -168,7 +168,7 @@ public class RoomManager : Singleton<RoomManager>, ManagerBase
         }
 
         // Every clean-up, including repeats, adds 0.004 friendship.
-        BearManager.Instance.AddFriendShipPoint(0.004f);
+        BearManager.Instance.AddFriendShipPoint(BearManager.addCleanUpFriendShipPoints);
     }
 
     //部屋の家具を生成する（cleanUpRoom時も）

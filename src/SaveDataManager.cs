@@ -600,7 +600,7 @@ public class SaveDataManager : MonoBehaviour, ManagerBase
         public static int GetCurrentLife()
         {
             // Life starts at 100 when it has never been saved.
-            return PlayerPrefs.GetInt(SaveKeys.GetKey(SaveKeys.eKey.CurrentLife), 100);
+            return PlayerPrefs.GetInt(SaveKeys.GetKey(SaveKeys.eKey.CurrentLife), LifeManager.maxLifes);
         }
 
         /// <summary>
