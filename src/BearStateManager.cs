@@ -95,7 +95,7 @@ public class BearStateManager : Singleton<BearStateManager>, ManagerBase
         Singleton<GameUIManager>.Instance.SetEat();
         if (!Singleton<TutorialManager>.Instance.IsFinishedTutorial())
         {
-            if ((int)Singleton<TutorialManager>.Instance.currentDoneSteps < 2)
+            if (Singleton<TutorialManager>.Instance.currentDoneSteps < TutorialManager.Steps.Done2)
             {
                 // Eat step advances the tutorial only after the counter in TutorialSteps02 reaches
                 // zero, i.e. after three food clicks.
@@ -342,7 +342,7 @@ public class BearStateManager : Singleton<BearStateManager>, ManagerBase
         {
             if (!Singleton<TutorialManager>.Instance.IsFinishedTutorial())
             {
-                if ((int)Singleton<TutorialManager>.Instance.currentDoneSteps < 7)
+                if (Singleton<TutorialManager>.Instance.currentDoneSteps < TutorialManager.Steps.Done7)
                 {
                     Singleton<TutorialManager>.Instance.NextStep();
                 }
@@ -442,7 +442,7 @@ public class BearStateManager : Singleton<BearStateManager>, ManagerBase
             if (!Singleton<TutorialManager>.Instance.IsFinishedTutorial())
             {
                 // Advances the tutorial once on arrival while fewer than 3 steps are done.
-                if ((int)Singleton<TutorialManager>.Instance.currentDoneSteps < 3)
+                if (Singleton<TutorialManager>.Instance.currentDoneSteps < TutorialManager.Steps.Done3)
                 {
                     Singleton<TutorialManager>.Instance.NextStep();
                 }

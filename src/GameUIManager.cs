@@ -14,7 +14,7 @@ public class GameUIManager : Singleton<GameUIManager>, ManagerBase
 
 #region レベル制限に関する
 
-    public RectTransform[] cleanUpPoints = new RectTransform[4];
+    public RectTransform[] cleanUpPoints = new RectTransform[(int)RoomManager.RoomItems.Max];
 
 #endregion
 
@@ -564,7 +564,7 @@ public class GameUIManager : Singleton<GameUIManager>, ManagerBase
     {
         // Four is the number of room items, and it matches the cleanUpPoints array size. Showing a
         // point needs that room item to be destroyed; hiding applies to all four regardless.
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < (int)RoomManager.RoomItems.Max; i++)
         {
             if(RoomManager.isDestroyRoom[i]||!isActive)
             {
@@ -921,7 +921,7 @@ public class GameUIManager : Singleton<GameUIManager>, ManagerBase
         }
 
         // 各アイテム用バッヂ
-        for (int i = 0; i < 7; i++)
+        for (int i = 0; i < (int)ItemManager.ItemID.Max; i++)
         {
             if(System.Array.IndexOf(newItemIDs,i) >= 0 ){
                 newItemBudges[i].SetActive(true);

@@ -183,7 +183,7 @@ public class ItemManager : Singleton<ItemManager>, ManagerBase {
         Singleton<BearManager>.Instance.SetCurrentParams();
         Singleton<GameUIManager>.Instance.SetFeel();
         // Advances the tutorial only while fewer than six steps are done.
-        if (!Singleton<TutorialManager>.Instance.IsFinishedTutorial() && (int)Singleton<TutorialManager>.Instance.currentDoneSteps < 6)
+        if (!Singleton<TutorialManager>.Instance.IsFinishedTutorial() && Singleton<TutorialManager>.Instance.currentDoneSteps < TutorialManager.Steps.Done6)
         {
             Singleton<TutorialManager>.Instance.NextStep();
         }

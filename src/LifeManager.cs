@@ -154,7 +154,7 @@ public class LifeManager : Singleton<LifeManager>, ManagerBase {
 
             // Closes the tutorial finger prompt only while under five steps and the pointer still
             // exists.
-            if (!Singleton<TutorialManager>.Instance.IsFinishedTutorial() && (int)Singleton<TutorialManager>.Instance.currentDoneSteps < 5
+            if (!Singleton<TutorialManager>.Instance.IsFinishedTutorial() && Singleton<TutorialManager>.Instance.currentDoneSteps < TutorialManager.Steps.Done5
                 && TutorialSteps05.fingerPointer != null)
             {
                 Destroy(TutorialSteps05.fingerPointer);

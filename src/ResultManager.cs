@@ -57,45 +57,45 @@ public class ResultManager : Singleton<ResultManager>, ManagerBase
     public void Init()
     {
         //param + 0から順番に
-        numberStarts = new int[4];
+        numberStarts = new int[(int)Score.Max];
         numberStarts[0] = 5;
         numberStarts[1] = 15;
         numberStarts[2] = 30;
         numberStarts[3] = 50;
 
-        numberPetting = new int[4];
+        numberPetting = new int[(int)Score.Max];
         numberPetting[0] = 3;
         numberPetting[1] = 7;
         numberPetting[2] = 15;
         numberPetting[3] = 30;
 
-        numberGetAttack = new int[4];
+        numberGetAttack = new int[(int)Score.Max];
         numberGetAttack[0] = 10;
         numberGetAttack[1] = 5;
         numberGetAttack[2] = 3;
         numberGetAttack[3] = 0;
 
 
-        numberInHospital = new int[4];
+        numberInHospital = new int[(int)Score.Max];
         numberInHospital[0] = 5;
         numberInHospital[1] = 3;
         numberInHospital[2] = 1;
         numberInHospital[3] = 0;
 
-        numberDeath = new int[4];
+        numberDeath = new int[(int)Score.Max];
         numberDeath[0] = 3;
         numberDeath[1] = 2;
         numberDeath[2] = 1;
         numberDeath[3] = 0;
 
-        conditionPoints = new int[4];
+        conditionPoints = new int[(int)Score.Max];
         conditionPoints[0] = 1;
         conditionPoints[1] = 3;
         conditionPoints[2] = 5;
         conditionPoints[3] = 10;
 
         //ランクスコアはE+1から超えたらRank表示
-        ratingScorePoints = new int[7];
+        ratingScorePoints = new int[(int)Rating.Max];
         ratingScorePoints[0] = 3;
         ratingScorePoints[1] = 7;
         ratingScorePoints[2] = 15;
@@ -105,7 +105,7 @@ public class ResultManager : Singleton<ResultManager>, ManagerBase
         ratingScorePoints[6] = 45;
 
         // Strings are what the save stores; their order must match Rating.
-        ratingString = new string[7];
+        ratingString = new string[(int)Rating.Max];
         ratingString[0] = "E";
         ratingString[1] = "D";
         ratingString[2] = "C";
@@ -189,26 +189,26 @@ public class ResultManager : Singleton<ResultManager>, ManagerBase
             //条件によって取ってないアイテムを解禁
             if (!Singleton<ItemManager>.Instance.HasItem(ItemManager.ItemID.Item04))
             {
-                SaveDataManager.ItemData.AddNewOwnToys(3);
+                SaveDataManager.ItemData.AddNewOwnToys((int)ItemManager.ItemID.Item04);
             }
             if (!Singleton<ItemManager>.Instance.HasItem(ItemManager.ItemID.Item05))
             {
-                SaveDataManager.ItemData.AddNewOwnToys(4);
+                SaveDataManager.ItemData.AddNewOwnToys((int)ItemManager.ItemID.Item05);
             }
             if (!Singleton<ItemManager>.Instance.HasItem(ItemManager.ItemID.Item06))
             {
-                SaveDataManager.ItemData.AddNewOwnToys(5);
+                SaveDataManager.ItemData.AddNewOwnToys((int)ItemManager.ItemID.Item06);
             }
             if (!Singleton<ItemManager>.Instance.HasItem(ItemManager.ItemID.Item07))
             {
-                SaveDataManager.ItemData.AddNewOwnToys(6);
+                SaveDataManager.ItemData.AddNewOwnToys((int)ItemManager.ItemID.Item07);
             }
 
             // AddOwnToys runs for every qualifying toy regardless of ownership.
-            SaveDataManager.ItemData.AddOwnToys(3);
-            SaveDataManager.ItemData.AddOwnToys(4);
-            SaveDataManager.ItemData.AddOwnToys(5);
-            SaveDataManager.ItemData.AddOwnToys(6);
+            SaveDataManager.ItemData.AddOwnToys((int)ItemManager.ItemID.Item04);
+            SaveDataManager.ItemData.AddOwnToys((int)ItemManager.ItemID.Item05);
+            SaveDataManager.ItemData.AddOwnToys((int)ItemManager.ItemID.Item06);
+            SaveDataManager.ItemData.AddOwnToys((int)ItemManager.ItemID.Item07);
 
             return Rating.S;
         }
@@ -217,25 +217,25 @@ public class ResultManager : Singleton<ResultManager>, ManagerBase
         {
             if (!Singleton<ItemManager>.Instance.HasItem(ItemManager.ItemID.Item04))
             {
-                SaveDataManager.ItemData.AddNewOwnToys(3);
+                SaveDataManager.ItemData.AddNewOwnToys((int)ItemManager.ItemID.Item04);
             }
             if (!Singleton<ItemManager>.Instance.HasItem(ItemManager.ItemID.Item05))
             {
-                SaveDataManager.ItemData.AddNewOwnToys(4);
+                SaveDataManager.ItemData.AddNewOwnToys((int)ItemManager.ItemID.Item05);
             }
             if (!Singleton<ItemManager>.Instance.HasItem(ItemManager.ItemID.Item06))
             {
-                SaveDataManager.ItemData.AddNewOwnToys(5);
+                SaveDataManager.ItemData.AddNewOwnToys((int)ItemManager.ItemID.Item06);
             }
             if (!Singleton<ItemManager>.Instance.HasItem(ItemManager.ItemID.Item07))
             {
-                SaveDataManager.ItemData.AddNewOwnToys(6);
+                SaveDataManager.ItemData.AddNewOwnToys((int)ItemManager.ItemID.Item07);
             }
 
-            SaveDataManager.ItemData.AddOwnToys(3);
-            SaveDataManager.ItemData.AddOwnToys(4);
-            SaveDataManager.ItemData.AddOwnToys(5);
-            SaveDataManager.ItemData.AddOwnToys(6);
+            SaveDataManager.ItemData.AddOwnToys((int)ItemManager.ItemID.Item04);
+            SaveDataManager.ItemData.AddOwnToys((int)ItemManager.ItemID.Item05);
+            SaveDataManager.ItemData.AddOwnToys((int)ItemManager.ItemID.Item06);
+            SaveDataManager.ItemData.AddOwnToys((int)ItemManager.ItemID.Item07);
 
             return Rating.APlus;
         }
@@ -244,20 +244,20 @@ public class ResultManager : Singleton<ResultManager>, ManagerBase
         {
             if (!Singleton<ItemManager>.Instance.HasItem(ItemManager.ItemID.Item04))
             {
-                SaveDataManager.ItemData.AddNewOwnToys(3);
+                SaveDataManager.ItemData.AddNewOwnToys((int)ItemManager.ItemID.Item04);
             }
             if (!Singleton<ItemManager>.Instance.HasItem(ItemManager.ItemID.Item05))
             {
-                SaveDataManager.ItemData.AddNewOwnToys(4);
+                SaveDataManager.ItemData.AddNewOwnToys((int)ItemManager.ItemID.Item05);
             }
             if (!Singleton<ItemManager>.Instance.HasItem(ItemManager.ItemID.Item06))
             {
-                SaveDataManager.ItemData.AddNewOwnToys(5);
+                SaveDataManager.ItemData.AddNewOwnToys((int)ItemManager.ItemID.Item06);
             }
 
-            SaveDataManager.ItemData.AddOwnToys(3);
-            SaveDataManager.ItemData.AddOwnToys(4);
-            SaveDataManager.ItemData.AddOwnToys(5);
+            SaveDataManager.ItemData.AddOwnToys((int)ItemManager.ItemID.Item04);
+            SaveDataManager.ItemData.AddOwnToys((int)ItemManager.ItemID.Item05);
+            SaveDataManager.ItemData.AddOwnToys((int)ItemManager.ItemID.Item06);
 
             return Rating.A;
         }
@@ -266,20 +266,20 @@ public class ResultManager : Singleton<ResultManager>, ManagerBase
         {
             if (!Singleton<ItemManager>.Instance.HasItem(ItemManager.ItemID.Item04))
             {
-                SaveDataManager.ItemData.AddNewOwnToys(3);
+                SaveDataManager.ItemData.AddNewOwnToys((int)ItemManager.ItemID.Item04);
             }
             if (!Singleton<ItemManager>.Instance.HasItem(ItemManager.ItemID.Item05))
             {
-                SaveDataManager.ItemData.AddNewOwnToys(4);
+                SaveDataManager.ItemData.AddNewOwnToys((int)ItemManager.ItemID.Item05);
             }
             if (!Singleton<ItemManager>.Instance.HasItem(ItemManager.ItemID.Item06))
             {
-                SaveDataManager.ItemData.AddNewOwnToys(5);
+                SaveDataManager.ItemData.AddNewOwnToys((int)ItemManager.ItemID.Item06);
             }
 
-            SaveDataManager.ItemData.AddOwnToys(3);
-            SaveDataManager.ItemData.AddOwnToys(4);
-            SaveDataManager.ItemData.AddOwnToys(5);
+            SaveDataManager.ItemData.AddOwnToys((int)ItemManager.ItemID.Item04);
+            SaveDataManager.ItemData.AddOwnToys((int)ItemManager.ItemID.Item05);
+            SaveDataManager.ItemData.AddOwnToys((int)ItemManager.ItemID.Item06);
 
             return Rating.B;
         }
@@ -288,15 +288,15 @@ public class ResultManager : Singleton<ResultManager>, ManagerBase
         {
             if (!Singleton<ItemManager>.Instance.HasItem(ItemManager.ItemID.Item04))
             {
-                SaveDataManager.ItemData.AddNewOwnToys(3);
+                SaveDataManager.ItemData.AddNewOwnToys((int)ItemManager.ItemID.Item04);
             }
             if (!Singleton<ItemManager>.Instance.HasItem(ItemManager.ItemID.Item05))
             {
-                SaveDataManager.ItemData.AddNewOwnToys(4);
+                SaveDataManager.ItemData.AddNewOwnToys((int)ItemManager.ItemID.Item05);
             }
 
-            SaveDataManager.ItemData.AddOwnToys(3);
-            SaveDataManager.ItemData.AddOwnToys(4);
+            SaveDataManager.ItemData.AddOwnToys((int)ItemManager.ItemID.Item04);
+            SaveDataManager.ItemData.AddOwnToys((int)ItemManager.ItemID.Item05);
 
             return Rating.C;
         }
@@ -305,10 +305,10 @@ public class ResultManager : Singleton<ResultManager>, ManagerBase
         {
             if (!Singleton<ItemManager>.Instance.HasItem(ItemManager.ItemID.Item04))
             {
-                SaveDataManager.ItemData.AddNewOwnToys(3);
+                SaveDataManager.ItemData.AddNewOwnToys((int)ItemManager.ItemID.Item04);
             }
 
-            SaveDataManager.ItemData.AddOwnToys(3);
+            SaveDataManager.ItemData.AddOwnToys((int)ItemManager.ItemID.Item04);
 
             return Rating.D;
         }
@@ -317,10 +317,10 @@ public class ResultManager : Singleton<ResultManager>, ManagerBase
         {
             if (!Singleton<ItemManager>.Instance.HasItem(ItemManager.ItemID.Item04))
             {
-                SaveDataManager.ItemData.AddNewOwnToys(3);
+                SaveDataManager.ItemData.AddNewOwnToys((int)ItemManager.ItemID.Item04);
             }
 
-            SaveDataManager.ItemData.AddOwnToys(3);
+            SaveDataManager.ItemData.AddOwnToys((int)ItemManager.ItemID.Item04);
 
             return Rating.E;
         }
