@@ -40,8 +40,6 @@ public class AnalyticsManager : Singleton<AnalyticsManager>, ManagerBase
     /// </summary>
     public static void TutorialSteps(TutorialManager.Steps tutorialSteps)
     {
-        // The friendship value read here is not included in the event.
-        var friendShip = SaveDataManager.BearData.GetCurrentFriendShip();
         var eventName = "tutorial";
         var eventData = new Dictionary<string, object>();
         eventData.Add("steps", (int)tutorialSteps);

@@ -535,7 +535,7 @@ public class BearManager : Singleton<BearManager>, ManagerBase
 			Singleton<BearManager>.Instance.groundParticles.transform.position.x,
 			Singleton<BearManager>.Instance.groundParticles.transform.position.y,
 			zPos);
-		GameObject particle = UnityEngine.Object.Instantiate(
+		UnityEngine.Object.Instantiate(
 			Singleton<BearManager>.Instance.groundParticles,
 			particlePos,
 			Quaternion.identity);

@@ -472,7 +472,6 @@ public class BearStateManager : Singleton<BearStateManager>, ManagerBase
            // otherwise wakes it and clears the saved sleep flag.
            if (!isLighting && SaveDataManager.BearData.GetIsSleeping() && SaveDataManager.BearData.GetCurrentSleep() < 0.95f)
             {
-                float currentSleep = SaveDataManager.BearData.GetCurrentSleep();
                 ChangeState(BearState.CurrentBearState.Sleeping);
             }
             else

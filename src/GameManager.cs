@@ -297,7 +297,6 @@ public class GameManager : Singleton<GameManager>, ManagerBase
                 var cinemachineTrack = bind.sourceObject as Cinemachine.Timeline.CinemachineTrack;
                 foreach (var clip in cinemachineTrack.GetClips())
                 {
-                    var cinemachineShot = clip.asset as Cinemachine.Timeline.CinemachineShot;
                     // The timeline's virtual cameras are resolved at runtime and aimed at the
                     // object tagged BearFace, since the bear did not exist when the asset was
                     // built.

@@ -997,7 +997,6 @@ public class GameUIManager : Singleton<GameUIManager>, ManagerBase
 
     void WarningGauge(EnergyBar energyBar)
     {
-        Vector3 originalVec = new Vector3(20,10,90);
         EnergyBarUGUIBase.SpriteTex gaugeColor = energyBar.GetComponent<FilledRendererUGUI>().spritesForeground.First();
 
         // Ten yoyo loops of 0.3 seconds give five blinks over 3 seconds.

@@ -137,7 +137,7 @@ public class RoomManager : Singleton<RoomManager>, ManagerBase
     {
         // Enum.Parse throws if item is not exactly a RoomItems name.
         RoomItems roomItem = (RoomItems)System.Enum.Parse(typeof(RoomItems), item);
-        GameObject obj = GameDataManager.Instance.GetRoomItemsObject(item.ToString());
+        GameObject obj = GameDataManager.Instance.GetRoomItemsObject(item);
         GameUIManager.Instance.SetCleanUpPoints(roomItem,false);
 
         SaveDataManager.RoomData.SetLastCleanUpTime();

@@ -25,7 +25,7 @@ public class TextMeshUGUIFadeAnimation : MonoBehaviour
     {
         // A loop count of -1 repeats forever: alpha falls linearly to 0.25 over one second, then
         // Yoyo brings it back. The link kills the tween when this object is destroyed.
-        var seq = DOTween.ToAlpha(
+        DOTween.ToAlpha(
             () => rect.color,
             color => rect.color = color,
             0.25f,
