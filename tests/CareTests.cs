@@ -6,7 +6,7 @@ using S = BearState.CurrentBearState;
 using K = SaveDataManager.SaveKeys.eKey;
 using B = SaveDataManager.BearData;
 
-// The care jobs (JOBS.md 3 to 8).
+/// <summary>Pet, feed, toys, light and sleep, cleaning up, needs over time.</summary>
 public class CareTests
 {
     static float Feel => B.GetCurrentFeel();

@@ -8,7 +8,7 @@ using Saved = SaveDataManager.PlayerData;
 using Stats = SaveDataManager.BearData;
 using PS = PlayerState.CurrentPlayerState;
 
-/// <summary>Attacks, the guard, life and aid kits, hospital, death, revive and rebirth (JOBS.md 9 to 13).</summary>
+/// <summary>Attacks, the guard, life and aid kits, hospital, death, revive and rebirth.</summary>
 public class DangerTests
 {
     // Random.InitState seeds (draws: attack count, then per attack its type and the threat roll).

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The ten-step tutorial (JOBS 24) and the debug panel (JOBS 25).</summary>
+/// <summary>The ten-step tutorial and the debug panel.</summary>
 public class TutorialTests
 {
     static int Step => SaveDataManager.CommonData.GetDoneTutorialStep();
